@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using DDFCreator.Utils;
 using DDFCreator.DDFOnline.HTML;
-using DDFCreator.Exceptions;
 
 namespace DDFCreator.DDFOnline
 {

@@ -8,7 +8,7 @@ using DDFCreator.Controls;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 using DDFCreator.HelpClass;
 
@@ -210,7 +210,7 @@ namespace DDFCreator.Utils
         {
             
             foreach(ZipEntry e in zip){
-                if(e.isXML){
+                if(new PathElement(e.Name).isXML){
                     if(xml == null){
                         xml = e;
                     }else{
