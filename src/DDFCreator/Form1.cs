@@ -101,7 +101,7 @@ namespace DDFCreator
 
             // Hauptmenü
             menuStrip = new MenuStrip();
-            menuFile = new ToolStripMenuItem("menuFile");
+            menuFile = newItem("menuFile", null, Keys.None, null);
             menuFile.DropDownItems.AddRange(new ToolStripItem[] {
                 newItem("menuNew", Properties.Resources.newToolStripMenuItem_Image, Keys.Control | Keys.N, menuNew_Click),
                 newItem("menuOpen", Properties.Resources.openToolStripMenuItem_Image, Keys.Control | Keys.O, menuOpen_Click),
@@ -113,14 +113,14 @@ namespace DDFCreator
                 newItem("menuDownload", Properties.Resources.downloadToolStripMenuItem_Image, Keys.None, menuDownload_Click),
                 new ToolStripSeparator(),
                 newItem("menuExit", Properties.Resources.exitToolStripMenuItem_Image, Keys.None, menuExit_Click) });
-            menuEdit = new ToolStripMenuItem("menuEdit");
+            menuEdit = newItem("menuEdit", null, Keys.None, null);
             menuEdit.DropDownItems.AddRange(new ToolStripItem[] {
                 newItem("menuBack", Properties.Resources.undo, Keys.None, menuBack_Click),
                 newItem("menuCut", Properties.Resources.cut, Keys.None, menuCut_Click),
                 newItem("menuCopy", Properties.Resources.copy, Keys.None, menuCopy_Click),
                 newItem("menuPaste", Properties.Resources.paste, Keys.None, menuPaste_Click),
                 newItem("menuDelete", Properties.Resources.delete, Keys.None, menuDelete_Click) });
-            menuDDF = new ToolStripMenuItem("menuDDF");
+            menuDDF = newItem("menuDDF", null, Keys.None, null);
             menuDDF.DropDownItems.AddRange(new ToolStripItem[] {
                 newItem("menuInformation", Properties.Resources.informationToolStripMenuItem_Image, Keys.None, menuInformation_Click),
                 newItem("menuChannels", null, Keys.None, menuChannels_Click),
@@ -128,7 +128,7 @@ namespace DDFCreator
                 newItem("menuLayout", null, Keys.None, menuLayout_Click),
                 newItem("menuDDFHelp", null, Keys.None, menuDDFHelp_Click) });
             ToolStripMenuItem menuSettings = newItem("menuSettings", Properties.Resources.preferences, Keys.None, menuSettings_Click);
-            menuHelp = new ToolStripMenuItem("menuHelp");
+            menuHelp = newItem("menuHelp", null, Keys.None, null);
             menuHelp.DropDownItems.Add(newItem("menuHelpAdd", null, Keys.None, menuHelpAdd_Click));
             menuStrip.Items.AddRange(new ToolStripItem[] { menuFile, menuEdit, menuDDF, menuSettings, menuHelp });
             // Einträge, die ein geöffnetes DDF-Fenster brauchen

@@ -138,6 +138,8 @@ namespace DDFCreator.OtherWindows
         private void InitializeComponent()
         {
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+            // Die Pixel des Fensters sind die Koordinaten der DDF: nicht an die Schrift anpassen
+            this.AutoScale = false;
             this.BackColor = System.Drawing.SystemColors.Info;
             this.ClientSize = new System.Drawing.Size(224, 302);
             this.MaximizeBox = false;

@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using DDFCreator;
+using DDFCreator.OtherWindows;
+using Xunit;
+
+namespace DDFCreator.Tests
+{
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<ProgramFixture> { }
+
+    /// <summary>
+    /// Starts the main window once on its own UI thread, as Main does; test bodies run on that thread.
+    /// </summary>
+    public class ProgramFixture : IDisposable
+    {
+        private Control invoker;
+        public Form1 Main;
+
+        public ProgramFixture()
+        {
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
+            {
+                invoker = new Control();
+                invoker.CreateControl();
+                Main = new Form1();
+                Main.Show();
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+        }
+
+        public void Run(Action action)
+        {
+            Exception error = null;
+            invoker.Invoke((MethodInvoker)delegate
+            {
+                try { action(); }
+                catch (Exception e) { error = e; }
+                finally
+                {
+                    // Jeder Test beginnt ohne offene Dokumente
+                    foreach (Form child in Main.MdiChildren)
+                    {
+                        ((DDFForm)child).Ddf.isChanged = false;
+                        child.Close();
+                    }
+                }
+            });
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        public void Dispose()
+        {
+            invoker.Invoke((MethodInvoker)Application.ExitThread);
+        }
+    }
+
+    /// <summary>
+    /// Works the program as a user does: menus, files and the modal windows that open meanwhile.
+    /// </summary>
+    public static class UI
+    {
+        public static string Data(string name)
+        {
+            string copy = Path.Combine(Path.GetTempPath(), "ddftest-" + Guid.NewGuid().ToString("N") + "-" + name);
+            File.Copy(Path.Combine(Application.StartupPath, "Data", name), copy);
+            return copy;
+        }
+
+        public static ToolStripMenuItem Menu(Form1 main, string name)
+        {
+            return Menu(main.MainMenuStrip.Items, name);
+        }
+
+        private static ToolStripMenuItem Menu(ToolStripItemCollection items, string name)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                ToolStripMenuItem menu = item as ToolStripMenuItem;
+                if (menu == null)
+                    continue;
+                if (menu.Name == name)
+                    return menu;
+                menu = Menu(menu.DropDownItems, name);
+                if (menu != null)
+                    return menu;
+            }
+            return null;
+        }
+
+        public static void Click(Form1 main, string name)
+        {
+            Application.DoEvents();
+            Menu(main, name).PerformClick();
+            Application.DoEvents();
+        }
+
+        public static Control Find(Control parent, string name)
+        {
+            return parent.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// Runs action; each modal window that opens meanwhile goes to the next handler.
+        /// Returns the texts of the message boxes shown.
+        /// </summary>
+        public static List<string> Modal(Action action, params Action<Form>[] handlers)
+        {
+            List<string> messages = new List<string>();
+            HashSet<Form> seen = new HashSet<Form>();
+            int next = 0;
+            Exception error = null;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form f in new List<Form>(OpenForms()))
+                {
+                    if (!f.Modal || !f.Visible || seen.Contains(f))
+                        continue;
+                    seen.Add(f);
+                    var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    if (text != null)
+                        messages.Add((string)text.GetValue(f));
+                    try
+                    {
+                        if (next < handlers.Length)
+                            handlers[next++](f);
+                        else
+                            f.Close();
+                    }
+                    catch (Exception e)
+                    {
+                        error = error ?? e;
+                        f.Close();
+                    }
+                }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
+            return messages;
+        }
+
+        private static IEnumerable<Form> OpenForms()
+        {
+            foreach (Form f in Application.OpenForms)
+                yield return f;
+        }
+
+        /// <summary>
+        /// Answers a message box by its button.
+        /// </summary>
+        public static Action<Form> Answer(string button)
+        {
+            return f =>
+            {
+                foreach (Control c in f.Controls)
+                    if (c is Button && c.Text.Replace("&", "") == button)
+                    {
+                        ((Button)c).PerformClick();
+                        return;
+                    }
+                throw new InvalidOperationException("no button " + button);
+            };
+        }
+
+        public static void Wait(int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+    }
+}
