@@ -42,7 +42,8 @@ namespace DDFCreator.Tests
         public void Run(Action action)
         {
             Exception error = null;
-            invoker.Invoke((MethodInvoker)delegate
+            ManualResetEvent done = new ManualResetEvent(false);
+            invoker.BeginInvoke((MethodInvoker)delegate
             {
                 try { action(); }
                 catch (Exception e) { error = e; }
@@ -54,8 +55,11 @@ namespace DDFCreator.Tests
                         ((DDFForm)child).Ddf.isChanged = false;
                         child.Close();
                     }
+                    done.Set();
                 }
             });
+            if (!done.WaitOne(120000))
+                throw new TimeoutException("the window did not answer");
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
