@@ -438,6 +438,8 @@ namespace DDFCreator
                 foreach (IDDFControl control in form.Elem.markedControls.Values)
                     if (control is Option)
                         parent = control.getXmlNode().ParentNode;
+                    else if (control is Options)
+                        parent = control.getXmlNode();
                 if (parent == null)
                     return;
                 int top = 0;

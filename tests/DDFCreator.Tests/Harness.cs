@@ -182,6 +182,36 @@ namespace DDFCreator.Tests
             };
         }
 
+        /// <summary>
+        /// Raises a mouse event on a control as Windows Forms does, through its On... method.
+        /// </summary>
+        public static void Mouse(Control control, string what, MouseButtons button, int x, int y)
+        {
+            Raise(control, "OnMouse" + what, new MouseEventArgs(button, 1, x, y, 0));
+        }
+
+        public static void Key(Control control, Keys key)
+        {
+            Raise(control, "OnKeyDown", new KeyEventArgs(key));
+            Raise(control, "OnKeyUp", new KeyEventArgs(key));
+        }
+
+        public static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(control, new object[] { e });
+        }
+
+        /// <summary>
+        /// A right click into the document's canvas and a click on an entry of the shared context menu.
+        /// </summary>
+        public static void ContextMenu(Form1 main, DDFForm form, int x, int y, MenuItem entry)
+        {
+            Mouse(form, "Down", MouseButtons.Right, x, y);
+            Mouse(form, "Up", MouseButtons.Right, x, y);
+            entry.PerformClick();
+        }
+
         public static void Wait(int milliseconds)
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);

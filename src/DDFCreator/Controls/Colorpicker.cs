@@ -198,7 +198,7 @@ namespace DDFCreator.Controls
 
         public bool isMarked()
         {
-            return false;
+            return elem.markedControls.ContainsValue(this);
         }
 
         public XmlNode getXmlNode()

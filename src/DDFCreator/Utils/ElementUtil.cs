@@ -411,21 +411,21 @@ namespace DDFCreator.Utils
             {
                 shiftEnable = true;
             }
-            else if (e.Control && e.KeyValue.Equals(67))//STRG + c
+            else if (e.Control && ((int)e.KeyCode).Equals(67))//STRG + c
             {
                 Copy();
 
             }
-            else if (e.Control && e.KeyValue.Equals(86))//STRG + v
+            else if (e.Control && ((int)e.KeyCode).Equals(86))//STRG + v
             {
                 Paste();
 
             }
-            else if (e.Control && e.KeyValue.Equals(88))//STRG + x
+            else if (e.Control && ((int)e.KeyCode).Equals(88))//STRG + x
             {
                 Cut();
             }
-            else if (e.Control && e.KeyValue.Equals(90) && ddf.getBackUpTableCount() > 0)//STRG + z
+            else if (e.Control && ((int)e.KeyCode).Equals(90) && ddf.getBackUpTableCount() > 0)//STRG + z
             {
                 ddf.restoreBack();
                 ddf.refresh();
@@ -441,7 +441,7 @@ namespace DDFCreator.Utils
             /**
              * ST+ @ schlatet der Einzeloptionsdurchschalter an oder aus
              */
-            else if (e.KeyValue.Equals(191))
+            else if (((int)e.KeyCode).Equals(191))
             {
                 singleOptionEnable = !singleOptionEnable;
 
@@ -460,7 +460,7 @@ namespace DDFCreator.Utils
             /**
             * Entf: markierte Controls löschen
             */
-            else if (e.KeyValue.Equals(46))
+            else if (((int)e.KeyCode).Equals(46))
             {
                 deleteMarkedControls();
                 ddf.refresh();
@@ -480,7 +480,7 @@ namespace DDFCreator.Utils
             /**
              * HochPfeil
              */
-            if (e.KeyValue.Equals(38))
+            if (((int)e.KeyCode).Equals(38))
             {
                 moveControlsViaKey(-save.GetSettingInt("Raster"), true);
                 mainForm.timerKeyMove.Enabled = false;
@@ -489,7 +489,7 @@ namespace DDFCreator.Utils
             /**
              * RunterPfeil
              */
-            else if (e.KeyValue.Equals(40))
+            else if (((int)e.KeyCode).Equals(40))
             {
                 moveControlsViaKey(save.GetSettingInt("Raster"), true);
                 mainForm.timerKeyMove.Enabled = false;
@@ -498,7 +498,7 @@ namespace DDFCreator.Utils
             /**
              * RechtsPfeil
              */
-            else if (e.KeyValue.Equals(39))
+            else if (((int)e.KeyCode).Equals(39))
             {
                 moveControlsViaKey(save.GetSettingInt("Raster"), false);
                 mainForm.timerKeyMove.Enabled = false;
@@ -507,7 +507,7 @@ namespace DDFCreator.Utils
             /**
              * LinksPfeil
              */
-            else if (e.KeyValue.Equals(37))
+            else if (((int)e.KeyCode).Equals(37))
             {
                 moveControlsViaKey(-save.GetSettingInt("Raster"), false);
                 mainForm.timerKeyMove.Enabled = false;

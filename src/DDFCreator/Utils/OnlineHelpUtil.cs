@@ -29,6 +29,9 @@ namespace DDFCreator.Utils
         public void helpShowAdd(DDFForm helpForm)
         {
             Point zielPos = helpForm.getFreePoint();
+            // Dort wird der Slider eingefügt, wie nach einem Rechtsklick
+            helpForm.Ddf.MouseLeft = zielPos.X;
+            helpForm.Ddf.MouseTop = zielPos.Y;
 
             Thread 
                 mov = MoveMouseTo(helpForm, zielPos);
@@ -56,6 +59,9 @@ namespace DDFCreator.Utils
 
                     Thread mov = MoveMouseTo(mouseDest.MoveControl, mouseDest.xZIEL, mouseDest.yZIEL);
                     mov.Join();
+
+                    if (mouseDest.ClickItem != null)
+                        mainForm.Invoke(new MethodInvoker(mouseDest.ClickItem.PerformClick));
                 }
             }
         }
