@@ -317,5 +317,31 @@ namespace DDFCreator.Tests
                 Assert.Equal("2", form.Ddf.getValue("colorpicker", "layout"));
             });
         }
+
+        [Fact]
+        public void TheDeviceImageIsPickedFromTheImageFolder()
+        {
+            program.Run(() =>
+            {
+                DDFForm form = Open();
+                form.Ddf.getRootNode().Attributes["image"].Value = "Missing.gif";
+                form.Ddf.refresh();
+                Deviceimage image = Get<Deviceimage>(form);
+                Assert.Null(image.Image);
+                image.openSettingsMenu(form.Ddf, program.Main.Language, program.Main.Save, true);
+                Eigen_Deviceimage dialog = Application.OpenForms.OfType<Eigen_Deviceimage>().Single();
+                dialog.Show();
+                UI.Modal(() => UI.Mouse(UI.Find(dialog, "pictureBoxImage"), "DoubleClick", MouseButtons.Left, 1, 1), picture =>
+                {
+                    ListBox files = (ListBox)UI.Find(picture, "listBoxFiles");
+                    Assert.Contains("Light.gif", files.Items.Cast<string>());
+                    files.SelectedItem = "Light.gif";
+                    ((Button)UI.Find(picture, "buttonOK")).PerformClick();
+                });
+                ((Button)UI.Find(dialog, "buttonOK")).PerformClick();
+                Assert.Equal("Light.gif", form.Ddf.getRootNode().Attributes["image"].Value);
+                Assert.NotNull(Get<Deviceimage>(form).Image);
+            });
+        }
     }
 }
