@@ -498,6 +498,7 @@ namespace DDFCreator
         {
             language.TranslateAllControlls(dialog, toolTip);
             dialog.ShowDialog(this);
+            dialog.Dispose();
         }
 
         private void menuInformation_Click(object sender, EventArgs e)
@@ -515,6 +516,7 @@ namespace DDFCreator
         private void menuCode_Click(object sender, EventArgs e)
         {
             DDF_Code dialog = new DDF_Code(ActiveDDF.Ddf, language);
+            language.TranslateContextMenu(dialog.contextMenu);
             showDialog(dialog, dialog.toolTip1);
         }
 

@@ -112,7 +112,13 @@ namespace DDFCreator.Tests
 
         public static Control Find(Control parent, string name)
         {
-            return parent.Controls.Find(name, true)[0];
+            foreach (Control c in parent.Controls)
+            {
+                Control found = c.Name == name ? c : Find(c, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         /// <summary>
@@ -125,35 +131,49 @@ namespace DDFCreator.Tests
             HashSet<Form> seen = new HashSet<Form>();
             int next = 0;
             Exception error = null;
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timer.Interval = 100;
-            timer.Tick += delegate
+            Func<System.Windows.Forms.Timer> poll = null;
+            poll = () =>
             {
-                foreach (Form f in new List<Form>(OpenForms()))
+                // Mono fires no timer again while its Tick runs: a window opened by a handler
+                // is found by a timer of its own
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+                timer.Interval = 100;
+                timer.Tick += delegate
                 {
-                    if (!f.Modal || !f.Visible || seen.Contains(f))
-                        continue;
-                    seen.Add(f);
-                    var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-                    if (text != null)
-                        messages.Add((string)text.GetValue(f));
-                    try
+                    foreach (Form f in new List<Form>(OpenForms()))
                     {
-                        if (next < handlers.Length)
-                            handlers[next++](f);
-                        else
+                        if (!f.Modal || !f.Visible || seen.Contains(f))
+                            continue;
+                        seen.Add(f);
+                        var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                        if (text != null)
+                            messages.Add((string)text.GetValue(f));
+                        System.Windows.Forms.Timer nested = poll();
+                        try
+                        {
+                            if (next < handlers.Length)
+                                handlers[next++](f);
+                            else
+                                f.Close();
+                        }
+                        catch (Exception e)
+                        {
+                            error = error ?? e;
                             f.Close();
+                        }
+                        finally
+                        {
+                            nested.Stop();
+                            nested.Dispose();
+                        }
                     }
-                    catch (Exception e)
-                    {
-                        error = error ?? e;
-                        f.Close();
-                    }
-                }
+                };
+                timer.Start();
+                return timer;
             };
-            timer.Start();
+            System.Windows.Forms.Timer first = poll();
             try { action(); }
-            finally { timer.Stop(); timer.Dispose(); }
+            finally { first.Stop(); first.Dispose(); }
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
             return messages;

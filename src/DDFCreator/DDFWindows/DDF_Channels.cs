@@ -350,9 +350,9 @@ namespace DDFCreator.DDFWindows
 						}else
 							dialog.addItem(dmxChannelView.Items[i].SubItems[0].Text, "-- no name --");
 					}
-					if(dmxChannelView.Items[i].SubItems.Count >= 8)
+					if(dmxChannelView.Items[selected].SubItems.Count >= 8)
 					{
-						dialog.checked_items = dmxChannelView.Items[i].SubItems[7].Text;
+						dialog.checked_items = dmxChannelView.Items[selected].SubItems[7].Text;
 					}else
 						dialog.checked_items = "";
 				}

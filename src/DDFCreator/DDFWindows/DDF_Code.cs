@@ -316,6 +316,7 @@ namespace DDFCreator.DDFWindows
 					this.ddf.getRootNode().Attributes.Append(this.ddf.getNewAttribute("initsequence"));
 					this.ddf.getRootNode().Attributes["initsequence"].InnerText = this.textBoxInitsequence.Text;
 				}
+				this.ddf.isChanged = true;
 				this.Close();
 			}
 		}

@@ -63,6 +63,7 @@ namespace DDFCreator.DDFWindows
 					this.ddf.getRootNode().RemoveChild(this.ddf.getNode("help"));
 				}
 			}
+			this.ddf.isChanged = true;
 			Close();
 		}
 

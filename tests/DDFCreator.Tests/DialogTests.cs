@@ -1,0 +1,210 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DDFCreator.HelpClass;
+using DDFCreator.OtherWindows;
+using Xunit;
+
+namespace DDFCreator.Tests
+{
+    /// <summary>
+    /// The DDF menu's dialogs and the settings, each opened from the main window for the active document.
+    /// </summary>
+    [Collection("Program")]
+    public class DialogTests
+    {
+        private ProgramFixture program;
+
+        public DialogTests(ProgramFixture fixture)
+        {
+            program = fixture;
+        }
+
+        private DDFForm Open()
+        {
+            return program.Main.openDDF(UI.Data("all.xml"));
+        }
+
+        private static void Click(Form dialog, string button)
+        {
+            ((Button)UI.Find(dialog, button)).PerformClick();
+        }
+
+        [Fact]
+        public void InformationEditsTheDeviceInformation()
+        {
+            program.Run(() =>
+            {
+                DDFForm form = Open();
+                UI.Modal(() => UI.Click(program.Main, "menuInformation"), dialog =>
+                {
+                    Assert.Equal("Information", dialog.Text);
+                    TextBox vendor = (TextBox)UI.Find(dialog, "textBoxVendor");
+                    Assert.Equal("Generic", vendor.Text);
+                    Assert.Contains("Generic", vendor.AutoCompleteCustomSource.Cast<string>());
+                    UI.Find(dialog, "textBoxName").Text = "Wash";
+                    UI.Find(dialog, "textBoxVersion").Text = "1.2";
+                    Click(dialog, "buttonOK");
+                });
+                Assert.Equal("Wash", form.Ddf.getNode("name").InnerText);
+                Assert.Equal("1.2", form.Ddf.getNode("version").InnerText);
+                Assert.True(form.Ddf.isChanged);
+            });
+        }
+
+        [Fact]
+        public void ChannelsAreEditedCheckedAndWritten()
+        {
+            program.Run(() =>
+            {
+                DDFForm form = Open();
+                var messages = UI.Modal(() => UI.Click(program.Main, "menuChannels"), dialog =>
+                {
+                    MultiColumnListView view = (MultiColumnListView)UI.Find(dialog, "dmxChannelView");
+                    Assert.Equal("red", view.Items[1].SubItems[3].Text);
+                    Click(dialog, "buttonNew");
+                    view.Items[2].SubItems[3].Text = "mix";
+                    view.Items[0].SubItems[2].Text = "300";
+                    Click(dialog, "buttonOK");
+                    Assert.True(dialog.Visible);
+                    view.Items[0].SubItems[2].Text = "255";
+                    view.Items[2].Selected = true;
+                    Click(dialog, "buttonVirtual");
+                    Click(dialog, "buttonOK");
+                }, UI.Answer("OK"), virtualDialog =>
+                {
+                    CheckedListBox channels = (CheckedListBox)UI.Find(virtualDialog, "listChannels");
+                    Assert.Equal(2, channels.Items.Count);
+                    channels.SetItemChecked(0, true);
+                    channels.SetItemChecked(1, true);
+                    Click(virtualDialog, "buttonOK");
+                });
+                Assert.Equal("The value must not be greater than 255.", messages.Single());
+                var virtualChannel = form.Ddf.getNode("virtual");
+                Assert.Equal("mix", virtualChannel.Attributes["name"].Value);
+                Assert.Equal(new[] { "0", "1" }, virtualChannel.ChildNodes.Cast<System.Xml.XmlNode>().Select(c => c.Attributes["channel"].Value));
+                Assert.Equal(2, form.Ddf.AvailableChannels);
+            });
+        }
+
+        [Fact]
+        public void ChannelsMustBeNumberedWithoutGaps()
+        {
+            program.Run(() =>
+            {
+                DDFForm form = Open();
+                var messages = UI.Modal(() => UI.Click(program.Main, "menuChannels"), dialog =>
+                {
+                    MultiColumnListView view = (MultiColumnListView)UI.Find(dialog, "dmxChannelView");
+                    view.Items[1].Text = "2";
+                    Click(dialog, "buttonOK");
+                    view.Items[1].Text = "0";
+                    Click(dialog, "buttonOK");
+                    Click(dialog, "buttonAbbrechen");
+                }, UI.Answer("OK"), UI.Answer("OK"));
+                Assert.Equal(new[] { "The channels must be numbered from 0 without gaps. 1", "A channel number is used twice." }, messages);
+                Assert.Equal("1", form.Ddf.getNode("channels").ChildNodes[1].Attributes["channel"].Value);
+            });
+        }
+
+        [Fact]
+        public void CodeEditsProceduresWithTheLibraryAndRefusesEmptyOnes()
+        {
+            program.Run(() =>
+            {
+                DDFForm form = Open();
+                var messages = UI.Modal(() => UI.Click(program.Main, "menuCode"), dialog =>
+                {
+                    ListView list = (ListView)UI.Find(dialog, "listViewProcedures");
+                    Click(dialog, "buttonNew");
+                    list.Items[1].Selected = true;
+                    Click(dialog, "buttonOK");
+                    Assert.True(dialog.Visible);
+
+                    RichTextBox code = (RichTextBox)UI.Find(dialog, "richTextBoxCode");
+                    list.Items[1].Selected = true;
+                    UI.Mouse(code, "Down", MouseButtons.Right, 1, 1);
+                    code.ContextMenu.MenuItems[0].PerformClick();
+                    UI.Find(dialog, "textBoxInitsequence").Text = "start";
+                    UI.Find(dialog, "buttonOK").Focus();
+                    Click(dialog, "buttonOK");
+                }, UI.Answer("OK"), library =>
+                {
+                    ((ListView)UI.Find(library, "listViewProcedures")).Items[0].Selected = true;
+                    Assert.Equal("Sets channel 0 to 0.", UI.Find(library, "richTextBoxDescription").Text);
+                    Click(library, "buttonOK");
+                });
+                Assert.Equal("The code must not be empty.", messages.Single());
+                var procedures = form.Ddf.getNode("code").ChildNodes;
+                Assert.Equal("new", procedures[1].Attributes["name"].Value);
+                Assert.Equal("set_channel(0, 0);", procedures[1].InnerText);
+                Assert.Equal("start", form.Ddf.getRootNode().Attributes["initsequence"].Value);
+                Assert.True(form.Ddf.isChanged);
+            });
+        }
+
+        [Fact]
+        public void HelpTextIsWrittenAndAnEmptyTextRemovesIt()
+        {
+            program.Run(() =>
+            {
+                DDFForm form = Open();
+                UI.Modal(() => UI.Click(program.Main, "menuDDFHelp"), dialog =>
+                {
+                    UI.Find(dialog, "richTextBoxHelp").Text = "Connect to channel 1.";
+                    Click(dialog, "buttonOK");
+                });
+                Assert.Equal("Connect to channel 1.", form.Ddf.getNode("help").InnerText);
+                Assert.True(form.Ddf.isChanged);
+                UI.Modal(() => UI.Click(program.Main, "menuDDFHelp"), dialog =>
+                {
+                    UI.Find(dialog, "richTextBoxHelp").Text = "";
+                    Click(dialog, "buttonOK");
+                });
+                Assert.Null(form.Ddf.getNode("help"));
+            });
+        }
+
+        [Fact]
+        public void LayoutSetsTheFormSizeAndTheWindowFollows()
+        {
+            program.Run(() =>
+            {
+                DDFForm form = Open();
+                var messages = UI.Modal(() => UI.Click(program.Main, "menuLayout"), dialog =>
+                {
+                    UI.Find(dialog, "textBoxWidth").Text = "-3";
+                    Click(dialog, "buttonOK");
+                    UI.Find(dialog, "textBoxWidth").Text = "300";
+                    Click(dialog, "buttonOK");
+                }, UI.Answer("OK"));
+                Assert.Equal("The value must not be smaller than 0.", messages.Single());
+                Assert.Equal("300", form.Ddf.getValue("form", "width"));
+                Assert.Equal(308, form.Width);
+            });
+        }
+
+        [Fact]
+        public void SettingsAreCheckedAndSaved()
+        {
+            program.Run(() =>
+            {
+                string settings = Path.Combine(Application.StartupPath, "settings.xcq");
+                var messages = UI.Modal(() => UI.Click(program.Main, "menuSettings"), dialog =>
+                {
+                    Assert.Equal("English.xcl", ((ComboBox)UI.Find(dialog, "comboBoxLanguage")).SelectedItem);
+                    UI.Find(dialog, "imageFolderPath").Text = "nowhere";
+                    Click(dialog, "buttonOK");
+                    UI.Find(dialog, "imageFolderPath").Text = ".\\Images\\Devices";
+                    UI.Find(dialog, "Raster").Text = "x";
+                    Click(dialog, "buttonOK");
+                }, UI.Answer("OK"));
+                Assert.Equal("The image folder could not be found.", messages.Single());
+                Assert.Equal(1, program.Main.Save.GetSettingInt("Raster"));
+                Assert.Contains("<Raster>1</Raster>", File.ReadAllText(settings));
+                program.Main.Save.SetSetting("Raster", "10");
+                program.Main.Save.saveToFile();
+            });
+        }
+    }
+}
