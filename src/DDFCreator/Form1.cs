@@ -339,7 +339,7 @@ namespace DDFCreator
             DDFForm form = ActiveDDF;
             if (form == null)
                 return;
-            if (!form.canUpload || form.Ddf.isChanged)
+            if (!form.canUpload || form.Ddf.isChanged || !form.isValid)
             {
                 MessageBox.Show(language.GetTranslation("messageBoxSaveBeforeUpload"), language.GetTranslation("messageBoxInformation"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -349,8 +349,7 @@ namespace DDFCreator
 
         private void menuDownload_Click(object sender, EventArgs e)
         {
-            if (new OnlineUtil(save, language).ddfeUpdate() == OnlineUtil.DownloadState.NothingDownloaded)
-                MessageBox.Show(language.GetTranslation("noUpdatesTransfered"), language.GetTranslation("messageBoxInformation"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            new OnlineUtil(save, language).ddfeUpdate();
         }
         #endregion
 

@@ -153,9 +153,9 @@ namespace DDFCreator.DDFOnline{
 				MemoryStream xml = new MemoryStream();
 				ddf.saveDDF(xml);
 				xml.Position = 0;
-				erg &= UploadFile(Path.GetFileName(elem.ActualPath), xml) == UploadState.Success;
+				erg &= UploadFile(Path.ChangeExtension(Path.GetFileName(elem.ActualPath), ".xml"), xml) == UploadState.Success;
 				foreach (PathElement pE in fileNames){
-					using (FileStream fileS = File.OpenRead(pE.getFileName())){
+					using (Stream fileS = pE.ElementSaveActiv ? (Stream)new MemoryStream(pE.ElementSave) : File.OpenRead(pE.getFileName())){
 						erg &= UploadFile(pE.getFileName(), fileS) == UploadState.Success;
 					}
 				}
