@@ -144,6 +144,24 @@ namespace DDFCreator.Tests
         }
 
         [Fact]
+        public void TheCommandDialogTakesASequenceFromTheLibrary()
+        {
+            program.Run(() =>
+            {
+                DDFForm form = Open();
+                form.Controls.OfType<DDFCreator.Controls.Command>().Single().openSettingsMenu(form.Ddf, program.Main.Language, program.Main.Save, true);
+                Form dialog = Application.OpenForms.OfType<DDFCreator.ControlWindows.Eigen_Command>().Single();
+                UI.Modal(() => Click(dialog, "buttonClicksequenz"), library =>
+                {
+                    ((ListView)UI.Find(library, "listViewProcedures")).Items[0].Selected = true;
+                    Click(library, "buttonOK");
+                });
+                Click(dialog, "buttonOK");
+                Assert.Equal("set_channel(0, 255);", form.Ddf.getValue("command", "clicksequence"));
+            });
+        }
+
+        [Fact]
         public void HelpTextIsWrittenAndAnEmptyTextRemovesIt()
         {
             program.Run(() =>

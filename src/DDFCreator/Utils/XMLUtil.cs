@@ -209,25 +209,18 @@ namespace DDFCreator.Utils
         /// </summary>
         public void acceptPosition(IDDFControl control)
         {
-            Control c = (Control)control;
-            XmlNode node = control.getXmlNode();
-            backup.add(node, BackupUtil.BackupType.Change);
-            if (control is Line)
-            {
-                acceptLine((Line)control, node);
-            }
-            else
-            {
-                setAttribute(node, "top", c.Top);
-                setAttribute(node, "left", control is Position ? c.Left - 4 : c.Left);
-            }
-            isChanged = true;
+            accept(control, false);
         }
 
         /// <summary>
         /// Schreibt die Größe eines Controls in die DDF.
         /// </summary>
         public void acceptScale(IDDFControl control)
+        {
+            accept(control, true);
+        }
+
+        private void accept(IDDFControl control, bool scale)
         {
             Control c = (Control)control;
             XmlNode node = control.getXmlNode();
@@ -236,11 +229,16 @@ namespace DDFCreator.Utils
             {
                 acceptLine((Line)control, node);
             }
-            else
+            else if (scale)
             {
                 setAttribute(node, "width", c.Width);
                 if (!(control is Dropdown))
                     setAttribute(node, "height", control is Slider ? c.Height + 11 : c.Height);
+            }
+            else
+            {
+                setAttribute(node, "top", c.Top);
+                setAttribute(node, "left", control is Position ? c.Left - 4 : c.Left);
             }
             isChanged = true;
         }
