@@ -64,7 +64,7 @@ namespace DDFCreator.ControlWindows
             label.Location = new Point(12, nextTop + 3);
             label.Size = new Size(100, 16);
             control.Location = new Point(120, nextTop);
-            if (control.Width < 150)
+            if (control is TextBox)
                 control.Width = 150;
             Controls.Add(label);
             Controls.Add(control);
