@@ -117,6 +117,16 @@ namespace DDFCreator.Tests
                 ((Button)UI.Find(onoffDialog, "buttonOK")).PerformClick();
                 Assert.Equal("200", form.Ddf.getValue("onoff", "onvalue"));
                 Assert.Equal("1", form.Ddf.getValue("onoff", "channel"));
+
+                // Beide Dropdowns öffnen Eigen_Dropdown
+                foreach (Dropdown dropdown in form.Controls.OfType<Dropdown>().ToList())
+                {
+                    UI.Raise(dropdown, "OnClick", System.EventArgs.Empty);
+                    UI.Raise(dropdown, "OnClick", System.EventArgs.Empty);
+                    Form dropdownDialog = Application.OpenForms.OfType<Eigen_Dropdown>().Single();
+                    Assert.Same(dropdown.getXmlNode(), typeof(Eigen_Dropdown).GetField("node", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dropdownDialog));
+                    dropdownDialog.Close();
+                }
             });
         }
 

@@ -27,7 +27,7 @@ namespace DDFCreator.Controls {
             this.MouseDown += new MouseEventHandler(Dropdown_MouseDown);
             this.MouseMove += new MouseEventHandler(Dropdown_MouseMove);
             this.MouseUp += new MouseEventHandler(Dropdown_MouseUp);
-            this.DoubleClick += new EventHandler(elem.Mouse_DoubleClick_Control_Handler);
+            this.Click += new EventHandler(elem.Mouse_Click_Control_Handler);
             this.KeyDown += new KeyEventHandler(Dropdown_KeyDown);
             this.KeyUp += new KeyEventHandler(Dropdown_KeyUp);
 

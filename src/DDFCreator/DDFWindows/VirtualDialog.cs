@@ -10,7 +10,6 @@ namespace DDFCreator.DDFWindows
     /// </summary>
     public class VirtualDialog : Form
     {
-        private MultiLanguageHelper language;
         private CheckedListBox listChannels;
         private Button buttonOK;
         private Button buttonAbbrechen;
@@ -18,7 +17,6 @@ namespace DDFCreator.DDFWindows
 
         public VirtualDialog(MultiLanguageHelper newLanguage)
         {
-            language = newLanguage;
             InitializeComponent();
         }
 

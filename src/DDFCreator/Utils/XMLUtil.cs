@@ -18,7 +18,6 @@ namespace DDFCreator.Utils
         public SettingsSaveHelper save;
         public DDFZipUtil zipUtil;
         private MultiLanguageHelper language;
-        private DDFForm form;
         private ElementUtil elem;
         private XmlDocument ddf = new XmlDocument();
         private BackupUtil backup = new BackupUtil();
@@ -39,7 +38,6 @@ namespace DDFCreator.Utils
         {
             save = newSave;
             language = newLanguage;
-            form = newForm;
             zipUtil = new DDFZipUtil(this, save);
         }
 
