@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -41,21 +40,7 @@ namespace DDFCreator.Controls {
             XmlAttribute image = ddf.getRootNode().Attributes["image"];
             if (image != null) {
                 try {
-                    string imagePath = save.GetSetting("imageFolderPath") + "\\" + image.InnerText;
-                    Stream fs;
-                    PathElement path;
-                    if (ddf.zipUtil.zipLoaded && ddf.zipUtil.hasFileInZip(image.InnerText)) {
-                        fs = ddf.zipUtil.getZipFileStream(image.InnerText);
-                        Stream fsForPath = ddf.zipUtil.getZipFileStream(image.InnerText);
-                        path = new PathElement(imagePath, "", fsForPath);
-                        fsForPath.Close();
-                    } else {
-                        fs = File.OpenRead(imagePath);
-                        path = new PathElement(imagePath);
-                    }
-                    this.Image = new Bitmap(fs);
-                    fs.Close();
-                    elem.addPath(path);
+                    this.Image = ddf.zipUtil.loadImage(image.InnerText, save.GetSetting("imageFolderPath") + "\\" + image.InnerText, "");
                 } catch (Exception ex) {
                     Console.WriteLine("Deviceimage, Konstruktor: " + ex.Message);
                 }

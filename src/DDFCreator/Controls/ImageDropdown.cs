@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 
-using DDFCreator.HelpClass;
 using DDFCreator.Utils;
 
 namespace DDFCreator.Controls {
@@ -33,21 +31,7 @@ namespace DDFCreator.Controls {
                     }
                     if (item.Attributes["icon"] != null) {
                         string iconName = item.Attributes["icon"].InnerText;
-                        string iconPath = ElementUtil.cdDotDot(save.GetSetting("imageFolderPath")) + "\\Icons\\" + iconName;
-                        Stream fs;
-                        PathElement path;
-                        if (ddf.zipUtil.zipLoaded && ddf.zipUtil.hasFileInZip(iconName)) {
-                            fs = ddf.zipUtil.getZipFileStream(iconName);
-                            Stream fsForPath = ddf.zipUtil.getZipFileStream(iconName);
-                            path = new PathElement(iconPath, "icons", fsForPath);
-                            fsForPath.Close();
-                        } else {
-                            fs = File.OpenRead(iconPath);
-                            path = new PathElement(iconPath, "icons");
-                        }
-                        icon = new Bitmap(fs);
-                        fs.Close();
-                        elem.addPath(path);
+                        icon = ddf.zipUtil.loadImage(iconName, ElementUtil.cdDotDot(save.GetSetting("imageFolderPath")) + "\\Icons\\" + iconName, "icons");
                     }
                 } catch (Exception ex) {
                     Console.WriteLine("ImageDropdown, Konstruktor: " + ex.Message);

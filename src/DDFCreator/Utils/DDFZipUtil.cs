@@ -223,6 +223,32 @@ namespace DDFCreator.Utils
             return !(xml == null);
         }
 
+        /// <summary>
+        /// Lädt ein Bild aus der geladenen ZIP-Datei, sonst aus filePath, und meldet es dem
+        /// ElementUtil, damit es mit der DDF gespeichert wird.
+        /// </summary>
+        public System.Drawing.Bitmap loadImage(string fileName, string filePath, string folder)
+        {
+            Stream fs;
+            PathElement path;
+            if (zipLoaded && hasFileInZip(fileName))
+            {
+                fs = getZipFileStream(fileName);
+                Stream fsForPath = getZipFileStream(fileName);
+                path = new PathElement(filePath, folder, fsForPath);
+                fsForPath.Close();
+            }
+            else
+            {
+                fs = File.OpenRead(filePath);
+                path = new PathElement(filePath, folder);
+            }
+            System.Drawing.Bitmap image = new System.Drawing.Bitmap(fs);
+            fs.Close();
+            elem.addPath(path);
+            return image;
+        }
+
         public bool hasFileInZip(string fileName)
         {
             if (zip == null)
