@@ -230,6 +230,8 @@ namespace DDFCreator.Tests
                 Assert.Null(target.Ddf.getNode("command"));
                 UI.Key(target, Keys.Control | Keys.V);
                 Assert.Single(target.Controls.OfType<Command>());
+                UI.Key(target, Keys.Control | Keys.Z);
+                Assert.Empty(target.Controls.OfType<Command>());
             });
         }
 
