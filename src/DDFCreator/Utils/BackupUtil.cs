@@ -37,7 +37,10 @@ namespace DDFCreator.Utils
             }
             // der erste verbliebene Eintrag beginnt den Schritt
             if (table.Count > stepStart && table[stepStart].getHasNext())
-                table[stepStart] = copy(table[stepStart], false);
+            {
+                BackElement first = table[stepStart];
+                table[stepStart] = element(first.getChangedNode(), first.getChangedAttributes(), first.getChange(), first.getRootNode(), false, first.key);
+            }
             stepKey = null;
         }
 
@@ -49,10 +52,7 @@ namespace DDFCreator.Utils
             bool single = stepKey == null;
             if (single)
                 record(true);
-            BackElement e = new BackElement(node, change, node.ParentNode, table.Count > stepStart, stepKey);
-            foreach (XmlAttribute att in node.Attributes)
-                e.insertAttribute((XmlAttribute)att.Clone());
-            table.Add(e);
+            table.Add(element(node, node.Attributes, change, node.ParentNode, table.Count > stepStart, stepKey));
             if (single)
                 record(false);
         }
@@ -112,12 +112,15 @@ namespace DDFCreator.Utils
             return true;
         }
 
-        private static BackElement copy(BackElement e, bool hasNext)
+        /// <summary>
+        /// Ein Eintrag mit Kopien der Attribute.
+        /// </summary>
+        private static BackElement element(XmlNode node, XmlAttributeCollection attributes, BackupType change, XmlNode root, bool hasNext, KeyClass key)
         {
-            BackElement c = new BackElement(e.getChangedNode(), e.getChange(), e.getRootNode(), hasNext, e.key);
-            foreach (XmlAttribute att in e.getChangedAttributes())
-                c.insertAttribute((XmlAttribute)att.Clone());
-            return c;
+            BackElement e = new BackElement(node, change, root, hasNext, key);
+            foreach (XmlAttribute att in attributes)
+                e.insertAttribute((XmlAttribute)att.Clone());
+            return e;
         }
     }
 }
