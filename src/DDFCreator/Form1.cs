@@ -244,11 +244,24 @@ namespace DDFCreator
 
         #region Datei
         /// <summary>
-        /// Öffnet eine DDF in einem neuen Fenster; eine fehlerhafte Datei öffnet kein Fenster.
+        /// Öffnet eine DDF in einem neuen Fenster; eine fehlerhafte oder nicht darstellbare Datei öffnet kein Fenster.
         /// </summary>
         public DDFForm openDDF(string fileName)
         {
-            DDFForm form = new DDFForm(this, save, language, fileName);
+            DDFForm form = null;
+            try
+            {
+                form = new DDFForm(this, save, language, fileName);
+            }
+            catch (Exception e)
+            {
+                // Das halb aufgebaute Fenster ist schon MDI-Kind, aber noch unsichtbar
+                foreach (Form child in MdiChildren)
+                    if (!child.Visible)
+                        child.Dispose();
+                MessageBox.Show(e.Message, language.GetTranslation("wordError"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return null;
+            }
             if (!form.isValid)
             {
                 form.Dispose();
@@ -319,7 +332,10 @@ namespace DDFCreator
 
         private void Form1_Closing(object sender, CancelEventArgs e)
         {
-            // Jedes DDF-Fenster wird wie mit "Schließen" geschlossen; bricht eines ab, bleibt das Programm offen
+            // Jedes DDF-Fenster wird wie mit "Schließen" geschlossen; bricht eines ab, bleibt das Programm offen.
+            // Die Closing-Ereignisse der DDF-Fenster sind schon gelaufen: hat eines abgebrochen, wird nicht erneut gefragt
+            if (e.Cancel)
+                return;
             foreach (Form child in MdiChildren)
             {
                 if (child.IsDisposed)

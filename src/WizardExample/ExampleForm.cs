@@ -75,8 +75,10 @@ namespace WizardExample
 
         private void Wizard_WizardEnd(WizardBase wBase, WizardStep step)
         {
-            Result = "Device: " + wBase.GetData("device", 0).DataObject + "\r\n";
-            if (wBase.GetData("channels", 0).DataObject is List<DataGridViewRow>)
+            object device = wBase.GetData("device", 0).DataObject;
+            Result = "Device: " + device + "\r\n";
+            // Die Kanäle nur, wenn der Weg über den Schritt der Tabelle ging: die Daten übersprungener Schritte bleiben
+            if ("Dimmer".Equals(device) && wBase.GetData("channels", 0).DataObject is List<DataGridViewRow>)
                 foreach (DataGridViewRow row in (List<DataGridViewRow>)wBase.GetData("channels", 0).DataObject)
                     Result += "Channel " + row.Cells[0].Value + ": " + row.Cells[1].Value + "\r\n";
             Result += "Mode: " + wBase.GetData("mode", 0).DataObject;

@@ -111,6 +111,22 @@ namespace DDFCreator.Tests
         }
 
         [Fact]
+        public void CancelOnTheCheckOfADocumentThatCannotBeDrawnReportsItAndKeepsTheOthers()
+        {
+            program.Run(() =>
+            {
+                DDFForm other = program.Main.openDDF(UI.Data("all.xml"));
+                string file = Path.Combine(Path.GetTempPath(), "nocaption.xml");
+                File.WriteAllText(file, File.ReadAllText(UI.Data("broken.xml")).Replace("caption=\"Name\" ", ""));
+                DDFForm form = null;
+                var messages = UI.Modal(() => form = program.Main.openDDF(file), check => ((Button)UI.Find(check, "buttonAbbrechen")).PerformClick());
+                Assert.Null(form);
+                Assert.Equal(new Form[] { other }, program.Main.MdiChildren);
+                Assert.Single(messages);
+            });
+        }
+
+        [Fact]
         public void SaveWritesTheDocumentBack()
         {
             program.Run(() =>
@@ -176,9 +192,16 @@ namespace DDFCreator.Tests
             {
                 Form1 main = new Form1();
                 main.Show();
-                new DDFForm(main, main.Save, main.Language, UI.Data("all.xml")).Ddf.isChanged = true;
+                UI.Click(main, "menuNew");
+                ((DDFForm)main.ActiveMdiChild).Ddf.isChanged = true;
                 main.Save.SetSetting("Raster", "5");
-                UI.Modal(() => UI.Click(main, "menuExit"), UI.Answer("No"));
+                // Ja und Abbrechen im Dateidialog: eine Frage, das Programm bleibt offen
+                var messages = UI.Modal(() => UI.Click(main, "menuExit"), UI.Answer("Yes"), dialog => dialog.Close());
+                Assert.Single(messages);
+                Assert.Single(main.MdiChildren);
+                Assert.DoesNotContain("<Raster>5</Raster>", File.ReadAllText(Path.Combine(Application.StartupPath, "settings.xcq")));
+                messages = UI.Modal(() => UI.Click(main, "menuExit"), UI.Answer("No"));
+                Assert.Single(messages);
                 Assert.True(main.IsDisposed);
                 Assert.Contains("<Raster>5</Raster>", File.ReadAllText(Path.Combine(Application.StartupPath, "settings.xcq")));
                 program.Main.Save.SetSetting("Raster", "10");

@@ -76,13 +76,22 @@ namespace DDFCreator.Tests
             program.Run(() =>
             {
                 ExampleForm form = Start();
+                // Erst über die Tabelle, dann zurück und am Schritt vorbei
+                form.ButtonNext.PerformClick();
+                Control<WizardButton>(form).PerformClick();
+                form.ButtonNext.PerformClick();
+                form.ButtonBack.PerformClick();
+                form.ButtonBack.PerformClick();
                 Control<WizardRadioButton>(form).Controls.OfType<RadioButton>().Single(r => r.Text == "Scanner").Checked = true;
                 form.ButtonNext.PerformClick();
                 Assert.Equal("Mode", form.Wizard.Text);
                 form.ButtonBack.PerformClick();
                 Assert.Equal("Device", form.Wizard.Text);
                 Assert.True(Control<WizardRadioButton>(form).Controls.OfType<RadioButton>().Single(r => r.Text == "Scanner").Checked);
-                form.Close();
+                form.ButtonNext.PerformClick();
+                form.ButtonNext.PerformClick();
+                form.ButtonNext.PerformClick();
+                Assert.Equal("Device: Scanner\r\nMode: 8 bit", form.Result);
             });
         }
 
