@@ -44,6 +44,9 @@ namespace DDFCreator
         private ToolStripMenuItem[] documentMenus;
         private IContainer components;
 
+        // Stelle des Rechtsklicks, an der das Kontextmenü aufging
+        private System.Drawing.Point contextMenuPoint;
+
         // Letzter Klick für checkDoubleClick
         private object lastClickSender = null;
         private DateTime lastClickTime = DateTime.MinValue;
@@ -85,8 +88,9 @@ namespace DDFCreator
             menuDelete = new MenuItem("menuDelete", new EventHandler(menuDelete_Click));
             menuProperties = new MenuItem("menuProperties", new EventHandler(menuProperties_Click));
             menuAdd = new MenuItem("menuAdd");
-            string[] elements = { "deviceimage", "devicename", "deviceadress", "position", "label", "dropdown",
-                                  "slider", "options", "option", "onoff", "command", "line", "colorpicker" };
+            // Die Hilfe (OnlineHelpUtil.helpShowAdd) führt den Zeiger über den vierten Eintrag zum zweiten Eintrag von "Einfügen"
+            string[] elements = { "position", "slider", "deviceimage", "devicename", "deviceadress", "label", "dropdown",
+                                  "options", "option", "onoff", "command", "line", "colorpicker" };
             foreach (string element in elements)
             {
                 MenuItem item = new MenuItem("menuAdd_" + element, new EventHandler(menuAddElement_Click));
@@ -94,10 +98,11 @@ namespace DDFCreator
                 addMenus.Add(item);
                 menuAdd.MenuItems.Add(item);
             }
-            menuAddSlider = addMenus[6];
+            menuAddSlider = addMenus[1];
             menuAddOption = addMenus[8];
-            mainContextMenu = new ContextMenu(new MenuItem[] { menuBack, new MenuItem("-"), menuCut, menuCopy, menuPaste,
-                new MenuItem("-"), menuAdd, menuDelete, menuProperties });
+            mainContextMenu = new ContextMenu(new MenuItem[] { menuCut, menuCopy, menuPaste, menuAdd, menuDelete,
+                menuProperties, new MenuItem("-"), menuBack });
+            mainContextMenu.Popup += new EventHandler(mainContextMenu_Popup);
 
             // Hauptmenü
             menuStrip = new MenuStrip();
@@ -410,14 +415,22 @@ namespace DDFCreator
             DDFForm form = ActiveDDF;
             if (form == null)
                 return;
-            foreach (IDDFControl control in form.Elem.markedControls.Values)
+            foreach (IDDFControl marked in form.Elem.markedControls.Values)
             {
-                if (control.hasProperties())
+                // Eine Gruppe öffnet wie ein Doppelklick den Dialog der Option, auf die rechts geklickt wurde
+                Options options = marked as Options;
+                IDDFControl control = options == null ? marked : options.GetChildAtPoint(options.PointToClient(contextMenuPoint)) as IDDFControl;
+                if (control != null && control.hasProperties())
                 {
                     control.openSettingsMenu(form.Ddf, language, save, false);
                     break;
                 }
             }
+        }
+
+        private void mainContextMenu_Popup(object sender, EventArgs e)
+        {
+            contextMenuPoint = MousePosition;
         }
 
         /// <summary>

@@ -118,6 +118,16 @@ namespace DDFCreator.Tests
                 Assert.Equal("200", form.Ddf.getValue("onoff", "onvalue"));
                 Assert.Equal("1", form.Ddf.getValue("onoff", "channel"));
 
+                // Auf einer Option öffnet "Eigenschaften" den Dialog dieser Option wie ein Doppelklick
+                Option optionB = Get<Options>(form).Controls.OfType<Option>().Single(o => o.Text == "B");
+                Cursor.Position = optionB.PointToScreen(new System.Drawing.Point(3, 3));
+                UI.Mouse(optionB, "Down", MouseButtons.Right, 3, 3);
+                UI.Popup(program.Main.mainContextMenu);
+                program.Main.menuProperties.PerformClick();
+                Form optionsDialog = Application.OpenForms.OfType<Eigen_Options>().Single();
+                Assert.Same(optionB.getXmlNode(), typeof(Eigen_Options).GetField("OptionNode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(optionsDialog));
+                optionsDialog.Close();
+
                 // Beide Dropdowns öffnen Eigen_Dropdown
                 foreach (Dropdown dropdown in form.Controls.OfType<Dropdown>().ToList())
                 {
@@ -163,6 +173,15 @@ namespace DDFCreator.Tests
                 UI.Mouse(form, "Up", MouseButtons.Left, 150, 300);
                 Assert.Equal(new IDDFControl[] { command, onoff }.OrderBy(c => c.GetHashCode()),
                     form.Elem.markedControls.Values.OrderBy(c => c.GetHashCode()));
+
+                // Ein Klick danach wählt nur, was er trifft: nichts auf leerer Fläche, die Linie daneben
+                UI.Mouse(form, "Move", MouseButtons.None, 190, 330);
+                UI.Mouse(form, "Down", MouseButtons.Left, 5, 215);
+                UI.Mouse(form, "Up", MouseButtons.Left, 5, 215);
+                Assert.Empty(form.Elem.markedControls);
+                UI.Mouse(form, "Down", MouseButtons.Left, 100, 282);
+                UI.Mouse(form, "Up", MouseButtons.Left, 100, 282);
+                Assert.True(Get<Line>(form).isMarked());
             });
         }
 
@@ -252,8 +271,16 @@ namespace DDFCreator.Tests
                 Assert.Null(form.Ddf.getNode("onoff"));
                 Assert.Equal(2, form.Ddf.getBackUpTableCount());
                 UI.Mouse(form, "Down", MouseButtons.Right, 1, 1);
-                program.Main.mainContextMenu.GetType().GetMethod("OnPopup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(program.Main.mainContextMenu, new object[] { System.EventArgs.Empty });
+                UI.Popup(program.Main.mainContextMenu);
+                Assert.Equal("Undo (2)", program.Main.menuBack.Text);
+                // Ein zweites Dokument zeigt seine eigenen Schritte und seine leere Auswahl
+                DDFForm second = Open();
+                UI.Mouse(second, "Down", MouseButtons.Right, 1, 1);
+                UI.Popup(program.Main.mainContextMenu);
+                Assert.Equal("Undo (0)", program.Main.menuBack.Text);
+                Assert.False(program.Main.menuCopy.Enabled);
+                form.Activate();
+                UI.Popup(program.Main.mainContextMenu);
                 Assert.Equal("Undo (2)", program.Main.menuBack.Text);
 
                 program.Main.menuBack.PerformClick();
@@ -272,13 +299,19 @@ namespace DDFCreator.Tests
             program.Run(() =>
             {
                 DDFForm form = Open();
+                // Ein Schritt: unter Mono kommt beim Ziehen ein Resize erst beim Loslassen
+                form.Size = new System.Drawing.Size(258, 386);
+                UI.Wait(800);
+                Assert.Equal("250", form.Ddf.getValue("form", "width"));
+                Assert.Equal("350", form.Ddf.getValue("form", "height"));
+                Assert.Equal(1, form.Ddf.getBackUpTableCount());
                 // Ein Ziehen am Rand: mehrere Größenänderungen, eine Übernahme
                 form.Size = new System.Drawing.Size(400, 420);
                 form.Size = new System.Drawing.Size(308, 336);
                 UI.Wait(800);
                 Assert.Equal("300", form.Ddf.getValue("form", "width"));
                 Assert.Equal("300", form.Ddf.getValue("form", "height"));
-                Assert.Equal(1, form.Ddf.getBackUpTableCount());
+                Assert.Equal(2, form.Ddf.getBackUpTableCount());
             });
         }
 
@@ -297,10 +330,16 @@ namespace DDFCreator.Tests
                     if (form.Ddf.getNode("slider") != null && tracker != null)
                         tracker.GetType().GetMethod("Deactivate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(tracker, null);
                 };
+                // Der Zeiger führt über "Einfügen" zu "Schieberegler"
+                var highlighted = new System.Collections.Generic.List<MenuItem>();
+                foreach (MenuItem item in program.Main.mainContextMenu.MenuItems.Cast<MenuItem>().Concat(program.Main.menuAdd.MenuItems.Cast<MenuItem>()))
+                    item.Select += delegate { highlighted.Add(item); };
                 close.Start();
                 UI.Click(program.Main, "menuHelpAdd");
                 close.Stop();
                 Assert.Equal(new System.Drawing.Point(100, 100), Get<Slider>(form).Location);
+                Assert.Equal(program.Main.menuAdd, highlighted.First());
+                Assert.Equal(program.Main.menuAddSlider, highlighted.Last());
             });
         }
 
@@ -311,6 +350,7 @@ namespace DDFCreator.Tests
             {
                 DDFForm form = Open();
                 Colorpicker picker = Get<Colorpicker>(form);
+                Assert.NotNull(picker.Image);
                 form.Elem.shiftEnable = true;
                 UI.Mouse(picker, "Down", MouseButtons.Left, 5, 5);
                 Assert.True(picker.isMarked());
@@ -327,6 +367,7 @@ namespace DDFCreator.Tests
                 UI.Find(dialog, "textBoxLayout").Text = "2";
                 ((Button)UI.Find(dialog, "buttonOK")).PerformClick();
                 Assert.Equal("2", form.Ddf.getValue("colorpicker", "layout"));
+                Assert.NotNull(Get<Colorpicker>(form).Image);
             });
         }
 

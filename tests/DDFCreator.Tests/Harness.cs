@@ -232,6 +232,15 @@ namespace DDFCreator.Tests
             entry.PerformClick();
         }
 
+        /// <summary>
+        /// The context menu pops up as after a right click (Popup, without showing it).
+        /// </summary>
+        public static void Popup(ContextMenu menu)
+        {
+            typeof(ContextMenu).GetMethod("OnPopup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(menu, new object[] { EventArgs.Empty });
+        }
+
         public static void Wait(int milliseconds)
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);

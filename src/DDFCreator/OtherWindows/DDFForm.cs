@@ -3,7 +3,7 @@
  * the document and ElementUtil the components drawn on the window, and the constructor links the
  * two to each other, to the main window and to this form before loading the file. The window size
  * comes from the document's form width and height, and mouse and key input go to ElementUtil.
- * Resizing records the starting size and restarts the parent's timerDDFScale, and acceptScale
+ * Resizing records the size the document holds as the starting size and restarts the parent's timerDDFScale, and acceptScale
  * writes a changed size back into the document. Saving goes through XMLUtil with ElementUtil's
  * current path and clears isChanged, and closing with unsaved changes asks whether to save and may
  * be cancelled.
@@ -303,8 +303,8 @@ namespace DDFCreator.OtherWindows
         /// </summary>
         public void acceptScale()
         {
-            // Writes back only when the size differs from the one recorded at the first Resize;
-            // for example, a start height of 336 and a current height of 400 triggers it.
+            // Writes back only when the size differs from the document's size recorded at the first
+            // Resize; for example, a start height of 336 and a current height of 400 triggers it.
             // backupRecord(true) and backupRecord(false) bracket the change.
             if ((this.cHeightStart != this.Height) || (this.cWidthStart != this.Width))
             {
@@ -328,16 +328,16 @@ namespace DDFCreator.OtherWindows
 
         private void DDFForm_Resize(object sender, EventArgs e)
         {
-            // Only the first Resize after a reset records the size, so during a drag the start
-            // stays at the size the window had before the drag.
+            // Only the first Resize after a reset records the start: the size the document holds,
+            // which is the size the window had before the drag (the event comes after the change).
             if (cHeightStart == -1)
             {
-                cHeightStart = this.Height;
+                cHeightStart = 36 + Convert.ToInt32(this.ddf.getValue("form", "height"));
             }
 
             if (cWidthStart == -1)
             {
-                cWidthStart = this.Width;
+                cWidthStart = 8 + Convert.ToInt32(this.ddf.getValue("form", "width"));
             }
 
             Form1 mdiParent = (Form1)MdiParent;

@@ -184,6 +184,7 @@ namespace DDFCreator.Utils
 
 
                 myForm.Controls.Remove(selectPanel);
+                selectPanelEnable = false;
 
                 //Beim normalen Mausklick pten
                 if (selectPanel.Height < 5 && selectPanel.Width < 5)
@@ -205,10 +206,17 @@ namespace DDFCreator.Utils
                         }
                     }//End foreach
                 }
+                selectPanel.Height = selectPanel.Width = 0;
         }
 
         public void mainContextMenu_Popup(object sender, EventArgs e)
         {
+            // Nur das erste ElementUtil hängt am gemeinsamen Kontextmenü: es gilt dem aktiven DDF-Fenster
+            if (mainForm.ActiveDDF != null && mainForm.ActiveDDF.Elem != this)
+            {
+                mainForm.ActiveDDF.Elem.mainContextMenu_Popup(sender, e);
+                return;
+            }
             mainForm.menuBack.Text = language.GetTranslation("menuBack") + " (" + ddf.getBackUpTableCount() + ")";
 
             mainForm.menuCopy.Enabled = mainForm.menuCut.Enabled = markedControls.Count > 0;
