@@ -84,6 +84,49 @@ namespace DDFCreator.Tests
                 Assert.Equal("mix", virtualChannel.Attributes["name"].Value);
                 Assert.Equal(new[] { "0", "1" }, virtualChannel.ChildNodes.Cast<System.Xml.XmlNode>().Select(c => c.Attributes["channel"].Value));
                 Assert.Equal(2, form.Ddf.AvailableChannels);
+
+                // Ohne gewählte Kanäle wird der virtuelle Kanal wieder eine Funktion
+                UI.Modal(() => UI.Click(program.Main, "menuChannels"), dialog =>
+                {
+                    ((MultiColumnListView)UI.Find(dialog, "dmxChannelView")).Items[2].Selected = true;
+                    Click(dialog, "buttonVirtual");
+                    Click(dialog, "buttonOK");
+                }, virtualDialog =>
+                {
+                    CheckedListBox channels = (CheckedListBox)UI.Find(virtualDialog, "listChannels");
+                    channels.SetItemChecked(0, false);
+                    channels.SetItemChecked(1, false);
+                    Click(virtualDialog, "buttonOK");
+                });
+                Assert.Null(form.Ddf.getNode("virtual"));
+                Assert.Equal("mix", form.Ddf.getNode("channels").ChildNodes[2].Attributes["name"].Value);
+            });
+        }
+
+        [Fact]
+        public void ADoubleClickEditsTheClickedCellInABoxThatIsSeen()
+        {
+            program.Run(() =>
+            {
+                Open();
+                UI.Modal(() => UI.Click(program.Main, "menuChannels"), dialog =>
+                {
+                    MultiColumnListView view = (MultiColumnListView)UI.Find(dialog, "dmxChannelView");
+                    for (int i = 0; i < 3; i++)
+                        Click(dialog, "buttonNew");
+                    int x = view.Columns[0].Width + view.Columns[1].Width + view.Columns[2].Width + 5;
+                    int y = view.Items[4].Bounds.Bottom - 2;
+                    UI.Mouse(view, "Down", MouseButtons.Left, x, y);
+                    UI.Mouse(view, "Down", MouseButtons.Left, x, y);
+                    TextBox box = dialog.Controls.OfType<TextBox>().Single(t => t.GetType().Name == "ListViewInputTextBox");
+                    Assert.True(box.Visible);
+                    // Vor der ListView, nicht unter ihren Zeilen
+                    Assert.Equal(0, dialog.Controls.GetChildIndex(box));
+                    box.Text = "fifth";
+                    UI.Key(box, Keys.Return);
+                    Assert.Equal("fifth", view.Items[4].SubItems[3].Text);
+                    Click(dialog, "buttonAbbrechen");
+                });
             });
         }
 
@@ -116,17 +159,26 @@ namespace DDFCreator.Tests
                 var messages = UI.Modal(() => UI.Click(program.Main, "menuCode"), dialog =>
                 {
                     ListView list = (ListView)UI.Find(dialog, "listViewProcedures");
+                    RichTextBox code = (RichTextBox)UI.Find(dialog, "richTextBoxCode");
                     Click(dialog, "buttonNew");
                     list.Items[1].Selected = true;
+                    // Umbenennen wie unter Mono: die Liste bekommt den Fokus zurück, bevor der neue Name steht
+                    UI.Raise(list, "OnBeforeLabelEdit", new LabelEditEventArgs(1));
+                    UI.Raise(list, "OnGotFocus", System.EventArgs.Empty);
+                    UI.Raise(list, "OnAfterLabelEdit", new LabelEditEventArgs(1, "lib"));
+                    list.Items[1].Text = "lib";
+                    UI.Wait(300);
+                    Click(dialog, "buttonNew");
                     Click(dialog, "buttonOK");
                     Assert.True(dialog.Visible);
+                    list.SelectedItems.Clear();
+                    list.Items[2].Selected = true;
+                    Click(dialog, "buttonDelete");
 
-                    RichTextBox code = (RichTextBox)UI.Find(dialog, "richTextBoxCode");
                     list.Items[1].Selected = true;
                     UI.Mouse(code, "Down", MouseButtons.Right, 1, 1);
                     code.ContextMenu.MenuItems[0].PerformClick();
                     UI.Find(dialog, "textBoxInitsequence").Text = "start";
-                    UI.Find(dialog, "buttonOK").Focus();
                     Click(dialog, "buttonOK");
                 }, UI.Answer("OK"), library =>
                 {
@@ -136,7 +188,8 @@ namespace DDFCreator.Tests
                 });
                 Assert.Equal("The code must not be empty.", messages.Single());
                 var procedures = form.Ddf.getNode("code").ChildNodes;
-                Assert.Equal("new", procedures[1].Attributes["name"].Value);
+                Assert.Equal(2, procedures.Count);
+                Assert.Equal("lib", procedures[1].Attributes["name"].Value);
                 Assert.Equal("set_channel(0, 0);", procedures[1].InnerText);
                 Assert.Equal("start", form.Ddf.getRootNode().Attributes["initsequence"].Value);
                 Assert.True(form.Ddf.isChanged);
@@ -210,6 +263,7 @@ namespace DDFCreator.Tests
                 string settings = Path.Combine(Application.StartupPath, "settings.xcq");
                 var messages = UI.Modal(() => UI.Click(program.Main, "menuSettings"), dialog =>
                 {
+                    Assert.Equal("Settings", dialog.Text);
                     Assert.Equal("English.xcl", ((ComboBox)UI.Find(dialog, "comboBoxLanguage")).SelectedItem);
                     UI.Find(dialog, "imageFolderPath").Text = "nowhere";
                     Click(dialog, "buttonOK");

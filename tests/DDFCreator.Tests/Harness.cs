@@ -218,7 +218,7 @@ namespace DDFCreator.Tests
 
         public static void Raise(Control control, string method, EventArgs e)
         {
-            typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            control.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null)
                 .Invoke(control, new object[] { e });
         }
 

@@ -369,7 +369,10 @@ namespace DDFCreator.DDFWindows
 						buttonVirtual.BackColor = Color.LightGreen;
 					}
 					else
+					{
+						item.SubItems[7].Text = "";
 						buttonVirtual.BackColor = Control.DefaultBackColor;
+					}
 				}
 			}else
 			{

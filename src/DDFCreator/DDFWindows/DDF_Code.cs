@@ -436,7 +436,8 @@ namespace DDFCreator.DDFWindows
 			if (this.checkSameName(true)) 
 			{
 				this.listViewProcedures.Items.Add(this.language.GetTranslation("wordNew"));
-				this.procedureCode.Add(this.language.GetTranslation("wordNew"), "");
+				// Nach einer Umbenennung kann der alte Eintrag noch in der Tabelle stehen
+				this.procedureCode[this.language.GetTranslation("wordNew")] = "";
 			} 
 			else 
 			{
@@ -531,6 +532,8 @@ namespace DDFCreator.DDFWindows
 					if (chosenProcedure != null) 
 					{
 						this.richTextBoxCode.AppendText(chosenProcedure.InnerText);
+						// Der Text kommt sonst erst mit dem Fokus in die Tabelle
+						this.listViewProcedures_GotFocus(sender, e);
 					}
 				} 
 				else if (this.actualKlickedControl.Equals(this.textBoxInitsequence)) 

@@ -60,7 +60,8 @@ namespace DDFCreator.HelpClass
 
 					inputBox.clear();
 					int subItemIndex = getSubitemIndex(e.X);
-					int rowIndex = (int)Math.Round((double)((e.Y-18) / 14), MidpointRounding.ToEven);
+					// Kopf- und Zeilenhöhe aus der obersten sichtbaren Zeile: sie sind nicht überall 18 und 14
+					int rowIndex = TopItem != null ? (e.Y - TopItem.Bounds.Top) / TopItem.Bounds.Height : 0;
 
 					int top = TopItem != null ? this.Items.IndexOf(this.TopItem) : 0;
 					rowIndex += top;
@@ -80,6 +81,9 @@ namespace DDFCreator.HelpClass
 					}
 					else 
 						return;
+					// Kopf und Zeilen liegen (unter Mono) über den Kindern der ListView: das Eingabefeld liegt darüber auf dem Fenster
+					inputBox.Parent = Parent;
+					inputBox.BringToFront();
 					
 					if (subItemIndex == 0)
 					{
@@ -87,6 +91,7 @@ namespace DDFCreator.HelpClass
 						inputBox.Top = item.Position.Y;
 						inputBox.Left = item.Position.X;
 						inputBox.Width = Columns[0].Width;
+						inputBox.Location = Parent.PointToClient(PointToScreen(inputBox.Location));
 						inputBox.Visible = true;
 						inputBox.Focus();
 					}
@@ -107,6 +112,7 @@ namespace DDFCreator.HelpClass
 						inputBox.Subitem = item.SubItems[subItemIndex];
 						inputBox.Top = item.Position.Y;
 						inputBox.Left = item.Position.X + columnWidth;
+						inputBox.Location = Parent.PointToClient(PointToScreen(inputBox.Location));
 						inputBox.Visible = true;
 
 						inputBox.Focus();
