@@ -156,10 +156,18 @@ namespace DDFCreator.OtherWindows
         /// </summary>
         public void refreshSize()
         {
+            this.Size = documentSize();
+        }
+
+        /// <summary>
+        /// Die Fenstergröße zur Größe in der DDF.
+        /// </summary>
+        private Size documentSize()
+        {
             // 8 is added to the stored width and 36 to the stored height, so width 200 and height
             // 300 give a 208 by 336 window. A value that is not an integer string throws
             // FormatException.
-            this.Size = new Size(8 + Convert.ToInt32(this.ddf.getValue("form", "width")), 36 + Convert.ToInt32(this.ddf.getValue("form", "height")));
+            return new Size(8 + Convert.ToInt32(this.ddf.getValue("form", "width")), 36 + Convert.ToInt32(this.ddf.getValue("form", "height")));
         }
         /// <summary>
         /// Liste aller Komponenten innerhalb des Formulars.
@@ -332,12 +340,12 @@ namespace DDFCreator.OtherWindows
             // which is the size the window had before the drag (the event comes after the change).
             if (cHeightStart == -1)
             {
-                cHeightStart = 36 + Convert.ToInt32(this.ddf.getValue("form", "height"));
+                cHeightStart = documentSize().Height;
             }
 
             if (cWidthStart == -1)
             {
-                cWidthStart = 8 + Convert.ToInt32(this.ddf.getValue("form", "width"));
+                cWidthStart = documentSize().Width;
             }
 
             Form1 mdiParent = (Form1)MdiParent;
