@@ -377,13 +377,26 @@ namespace DDFCreator.Tests
             program.Run(() =>
             {
                 DDFForm form = Open();
-                form.Ddf.getRootNode().Attributes["image"].Value = "Missing.gif";
+                form.Ddf.getRootNode().Attributes.RemoveNamedItem("image");
+                form.Ddf.getNode("deviceimage").Attributes.RemoveNamedItem("width");
                 form.Ddf.refresh();
                 Deviceimage image = Get<Deviceimage>(form);
                 Assert.Null(image.Image);
+                // OK ohne gewähltes Bild schreibt keinen Dateinamen
                 image.openSettingsMenu(form.Ddf, program.Main.Language, program.Main.Save, true);
                 Eigen_Deviceimage dialog = Application.OpenForms.OfType<Eigen_Deviceimage>().Single();
                 dialog.Show();
+                ((Button)UI.Find(dialog, "buttonOK")).PerformClick();
+                Assert.Null(form.Ddf.getRootNode().Attributes["image"]);
+
+                Get<Deviceimage>(form).openSettingsMenu(form.Ddf, program.Main.Language, program.Main.Save, true);
+                dialog = Application.OpenForms.OfType<Eigen_Deviceimage>().Single();
+                dialog.Show();
+                // eine Breite, die es noch nicht gab, wird auch geprüft
+                UI.Find(dialog, "textBoxWidth").Text = "wide";
+                Assert.Single(UI.Modal(() => ((Button)UI.Find(dialog, "buttonOK")).PerformClick()));
+                Assert.Null(form.Ddf.getNode("deviceimage").Attributes["width"]);
+                UI.Find(dialog, "textBoxWidth").Text = "";
                 UI.Modal(() => UI.Mouse(UI.Find(dialog, "pictureBoxImage"), "DoubleClick", MouseButtons.Left, 1, 1), picture =>
                 {
                     ListBox files = (ListBox)UI.Find(picture, "listBoxFiles");

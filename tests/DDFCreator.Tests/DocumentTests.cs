@@ -162,11 +162,22 @@ namespace DDFCreator.Tests
         {
             program.Run(() =>
             {
-                string file = UI.Data("all.xml");
+                string folder = Path.Combine(Path.GetTempPath(), "ddftest-" + System.Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(folder);
+                string file = Path.Combine(folder, "all.xml");
+                File.Copy(UI.Data("all.xml"), file);
                 DDFForm form = program.Main.openDDF(file);
                 form.Ddf.getNode("label").Attributes["caption"].InnerText = "Changed";
                 form.Ddf.isChanged = true;
-                var messages = UI.Modal(() => UI.Click(program.Main, "menuClose"), UI.Answer("No"));
+                // Ja, doch das Speichern schlägt fehl: das Fenster bleibt mit seinen Änderungen offen
+                Directory.Delete(folder, true);
+                var messages = UI.Modal(() => UI.Click(program.Main, "menuClose"), UI.Answer("Yes"));
+                Assert.Equal(2, messages.Count);
+                Assert.Same(form, program.Main.MdiChildren.Single());
+                Assert.True(form.Ddf.isChanged);
+                Directory.CreateDirectory(folder);
+                File.Copy(UI.Data("all.xml"), file);
+                messages = UI.Modal(() => UI.Click(program.Main, "menuClose"), UI.Answer("No"));
                 Assert.Equal("The DDF has been changed. Save the changes?", messages.Single());
                 Assert.Empty(program.Main.MdiChildren);
                 Assert.DoesNotContain("Changed", File.ReadAllText(file));

@@ -702,6 +702,7 @@ namespace DDFCreator.ControlWindows
 
 				XmlNode node;
 				node = dialog.getChosenProcedure();
+				dialog.Dispose();
 				
 				if (node != null)
 					this.actualKlickedTextBox.Text = node.InnerText;
@@ -775,6 +776,7 @@ namespace DDFCreator.ControlWindows
 					this.pictureBoxIcon.Image = dialog.Image;
 					this.labelIconFile.Text = dialog.FileName;
 				}
+				dialog.Dispose();
 			}
 			else if (e.Button == System.Windows.Forms.MouseButtons.Right)
 			{

@@ -300,7 +300,15 @@ namespace DDFCreator.ControlWindows
         {
             if (checkInput())
             {
-                ddf.getRootNode().Attributes["image"].InnerText = labelFilename.Text;
+                // ohne Bild bekommt die Wurzel erst mit der Wahl einer Datei ihr Attribut
+                if (ddf.getRootNode().Attributes["image"] == null && !labelFilename.Text.Equals( language.GetTranslation( "stringNoImage" ) ))
+                {
+                    ddf.getRootNode().Attributes.Append( ddf.getNewAttribute( "image" ) );
+                }
+                if (ddf.getRootNode().Attributes["image"] != null)
+                {
+                    ddf.getRootNode().Attributes["image"].InnerText = labelFilename.Text;
+                }
                 XmlNode tmpNode = ddf.getNode( "deviceimage" );
                 foreach (Control c in groupBoxSize.Controls)
                 {
@@ -340,7 +348,8 @@ namespace DDFCreator.ControlWindows
             {
                 if (c is TextBox)
                 {
-                    if (ddf.getNode( "deviceimage" ).Attributes[getNameByTextBox( (TextBox)c )] != null)
+                    // auch ein Feld, dessen Attribut erst entsteht, muss eine Zahl enthalten
+                    if (ddf.getNode( "deviceimage" ).Attributes[getNameByTextBox( (TextBox)c )] != null || !c.Text.Equals( "" ))
                     {
                         if ((c.Equals( textBoxLeft ) || c.Equals( textBoxTop )) && (c.Text.Equals( "" )))
                         {
@@ -379,6 +388,7 @@ namespace DDFCreator.ControlWindows
                     pictureBoxImage.Image = fd.Image;
                     labelFilename.Text = fd.FileName;
                 }
+                fd.Dispose();
             }
         } // end pictureBoxImage_Click
     } // end class Eigen_Deviceimage

@@ -807,6 +807,7 @@ namespace DDFCreator.ControlWindows {
 						pictureBoxIcon.Image = iconDialog.Image;
 						labelIconFile.Text = iconDialog.FileName;
 					}
+					iconDialog.Dispose();
 				}
 				else if(e.Button == MouseButtons.Right) {
 					labelIconFile.Text = "";

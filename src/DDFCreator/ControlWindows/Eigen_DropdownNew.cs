@@ -933,6 +933,7 @@ namespace DDFCreator.ControlWindows
                             labelIconFile.Text = pDialog.FileName;
                         }
                     }
+                    pDialog.Dispose();
                 }
                 else if(e.Button == MouseButtons.Right)
                 {

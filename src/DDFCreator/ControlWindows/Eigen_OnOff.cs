@@ -99,6 +99,7 @@ namespace DDFCreator.ControlWindows
                 language.TranslateAllControlls(dialog, dialog.toolTip1);
                 dialog.ShowDialog();
                 XmlNode chosen = dialog.getChosenProcedure();
+                dialog.Dispose();
                 if (chosen != null)
                     actualKlickedTextBox.Text = chosen.InnerText;
             }

@@ -12,6 +12,8 @@ namespace DDFCreator.HelpClass
 
         public KeyClass()
         {
+            // der Finalizer gibt Schlüssel auf seinem eigenen Thread frei
+            lock (releasedKeys)
             if (releasedKeys.Count == 0)
             {
                 this.myKey = keyNumber;
@@ -27,6 +29,7 @@ namespace DDFCreator.HelpClass
 
         ~KeyClass()
         {
+            lock (releasedKeys)
             releasedKeys.Add(this.myKey);
         }
 

@@ -377,17 +377,18 @@ namespace DDFCreator.OtherWindows
                     // name from a dialog.
                     if (canUpload)
                     {
-                        saveFile();
+                        // Schlägt das Speichern fehl, bleibt das Fenster mit seinen Änderungen offen.
+                        if (!saveFile())
+                        {
+                            e.Cancel = true;
+                            return;
+                        }
                     }
                     else
                     {
                         SaveFileDialog s_dialog = new SaveFileDialog();
-                        if (ActiveMdiChild != null)
-                        {
-                            DDFForm form = (DDFForm)ActiveMdiChild;
-                            SaveFileName sfn = new SaveFileName(form.Ddf);
-                            s_dialog.FileName = sfn.newFileName;
-                        }
+                        SaveFileName sfn = new SaveFileName(this.Ddf);
+                        s_dialog.FileName = sfn.newFileName;
                         // ZIP is listed first and is the default extension, so a name typed
                         // without an extension gets .zip.
                         s_dialog.Filter = "DDF ZIP Files (*.ZIP)|*.zip|DDF Files (*.XML)|*.xml";
@@ -396,12 +397,12 @@ namespace DDFCreator.OtherWindows
                         s_dialog.DefaultExt = ".zip";
                         s_dialog.RestoreDirectory = true;
                         DialogResult result = s_dialog.ShowDialog();
-                        if (result == DialogResult.OK)
-                            this.saveFileAs(s_dialog.FileName);
-                        else
+                        bool saved = result == DialogResult.OK && this.saveFileAs(s_dialog.FileName);
+                        s_dialog.Dispose();
+                        if (!saved)
                         {
-                            // Cancelling the dialog keeps the window open and returns before the
-                            // main window is told about the close. Answering No closes without
+                            // Cancelling the dialog, or a failed save, keeps the window open and returns
+                            // before the main window is told about the close. Answering No closes without
                             // saving.
                             e.Cancel = true;
                             return;
@@ -447,6 +448,7 @@ namespace DDFCreator.OtherWindows
                         }
 
                     black.Dispose();
+                    invisible.Dispose();
                 }
             }
         }
