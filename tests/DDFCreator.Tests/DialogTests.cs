@@ -49,6 +49,25 @@ namespace DDFCreator.Tests
                 Assert.Equal("Wash", form.Ddf.getNode("name").InnerText);
                 Assert.Equal("1.2", form.Ddf.getNode("version").InnerText);
                 Assert.True(form.Ddf.isChanged);
+
+                // Eine Herstellerdatei, die sich nicht lesen lässt; alle Felder geleert entfernen die Angaben
+                string vendors = Path.Combine(Application.StartupPath, "vendors.xcq");
+                string kept = File.ReadAllText(vendors);
+                File.WriteAllText(vendors, "<vendors>");
+                try
+                {
+                    UI.Modal(() => UI.Click(program.Main, "menuInformation"), UI.Answer("OK"), dialog =>
+                    {
+                        foreach (TextBox box in dialog.Controls.OfType<TextBox>())
+                            box.Text = "";
+                        Click(dialog, "buttonOK");
+                    });
+                }
+                finally
+                {
+                    File.WriteAllText(vendors, kept);
+                }
+                Assert.False(form.Ddf.getNode("information").HasChildNodes);
             });
         }
 
@@ -125,6 +144,8 @@ namespace DDFCreator.Tests
                     box.Text = "fifth";
                     UI.Key(box, Keys.Return);
                     Assert.Equal("fifth", view.Items[4].SubItems[3].Text);
+                    Assert.Equal(view.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text), view.getRow(0));
+                    Assert.Equal(view.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text), view.getColumn(3));
                     Click(dialog, "buttonAbbrechen");
                 });
             });
@@ -147,6 +168,19 @@ namespace DDFCreator.Tests
                 }, UI.Answer("OK"), UI.Answer("OK"));
                 Assert.Equal(new[] { "The channels must be numbered from 0 without gaps. 1", "A channel number is used twice." }, messages);
                 Assert.Equal("1", form.Ddf.getNode("channels").ChildNodes[1].Attributes["channel"].Value);
+
+                // Eine Datei mit Lücke: die leere Zeile wird für einen virtuellen Kanal übergangen
+                form.Ddf.getNode("channels").ChildNodes[1].Attributes["channel"].Value = "2";
+                UI.Modal(() => UI.Click(program.Main, "menuChannels"), dialog =>
+                {
+                    ((MultiColumnListView)UI.Find(dialog, "dmxChannelView")).Items[2].Selected = true;
+                    Click(dialog, "buttonVirtual");
+                    Click(dialog, "buttonAbbrechen");
+                }, virtualDialog =>
+                {
+                    Assert.Single(((CheckedListBox)UI.Find(virtualDialog, "listChannels")).Items);
+                    virtualDialog.Close();
+                });
             });
         }
 
@@ -274,6 +308,11 @@ namespace DDFCreator.Tests
                 Assert.Equal("The image folder could not be found.", messages.Single());
                 Assert.Equal(1, program.Main.Save.GetSettingInt("Raster"));
                 Assert.Contains("<Raster>1</Raster>", File.ReadAllText(settings));
+                // die gespeicherte Sprachdatei fehlt: OK behält sie
+                program.Main.Save.SetSetting("usedLanguageFile", "Missing.xcl");
+                UI.Modal(() => UI.Click(program.Main, "menuSettings"), dialog => Click(dialog, "buttonOK"));
+                Assert.Equal("Missing.xcl", program.Main.Save.GetSetting("usedLanguageFile"));
+                program.Main.Save.SetSetting("usedLanguageFile", "English.xcl");
                 program.Main.Save.SetSetting("Raster", "10");
                 program.Main.Save.saveToFile();
             });

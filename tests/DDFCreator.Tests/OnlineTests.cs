@@ -162,9 +162,11 @@ namespace DDFCreator.Tests
                 save.AddSetting("Equal.xcl", "2.0");
                 save.AddSetting("Older.xcl", "2.5");
                 save.AddSetting("Newer.xcl", "2.05");
+                save.AddSetting("Whole.xcl", "2");
+                File.WriteAllText(Path.Combine(Application.StartupPath, "Versions", "Whole.xcl"), "");
                 save.loadVersionFile(new MemoryStream(Encoding.ASCII.GetBytes("<version><Versions><Local.xcl>1.15</Local.xcl>"
-                    + "<Equal.xcl>2.00</Equal.xcl><Older.xcl>1.9</Older.xcl><Newer.xcl>2.1</Newer.xcl><Missing.xcl>0.1</Missing.xcl></Versions></version>")));
-                Assert.Equal(new[] { "Newer.xcl", "Missing.xcl" }, save.FilesToUpdate("Versions").Select(p => p.getFileName()));
+                    + "<Equal.xcl>2.00</Equal.xcl><Older.xcl>1.9</Older.xcl><Newer.xcl>2.1</Newer.xcl><Whole.xcl>2.1</Whole.xcl><Missing.xcl>0.1</Missing.xcl></Versions></version>")));
+                Assert.Equal(new[] { "Newer.xcl", "Whole.xcl", "Missing.xcl" }, save.FilesToUpdate("Versions").Select(p => p.getFileName()));
             });
         }
 

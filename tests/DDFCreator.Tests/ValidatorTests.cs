@@ -149,6 +149,13 @@ namespace DDFCreator.Tests
             {
                 var result = Check("<label caption=\"L\" top=\"0\" left=\"0\">text</label>");
                 Assert.True(result.Single().innerTextChange);
+                // Ein Textknoten bringt keinen Befund, auch nicht den des Elements davor
+                XmlNode label = ddf.getNode("label");
+                check.reset();
+                check.checkNode(label.FirstChild);
+                check.checkNode(label);
+                check.checkNode(label.FirstChild);
+                Assert.Single(check.endCheck());
                 Apply(result);
                 Assert.Equal("", ddf.getNode("label").InnerText);
             });

@@ -338,7 +338,8 @@ namespace DDFCreator.DDFWindows
 							hasvirtual = true;
 					}
 					// also the channels behind the selected channel can't add
-					if(i != selected && selected >= Convert.ToInt32(dmxChannelView.Items[i].SubItems[0].Text) && !hasvirtual)
+					// leere Zeilen (Lücken der Nummerierung) sind keine Kanäle
+					if(i != selected && dmxChannelView.Items[i].SubItems[0].Text != "" && selected >= Convert.ToInt32(dmxChannelView.Items[i].SubItems[0].Text) && !hasvirtual)
 					{
 						if(dmxChannelView.Items[i].SubItems.Count >= 4)
 						{

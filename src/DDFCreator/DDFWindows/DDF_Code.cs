@@ -529,6 +529,7 @@ namespace DDFCreator.DDFWindows
 					// null means nothing was chosen.
 					procedureLibrary.ShowDialog(); // form is modal
 					System.Xml.XmlNode chosenProcedure = procedureLibrary.getChosenProcedure();
+					procedureLibrary.Dispose();
 					if (chosenProcedure != null) 
 					{
 						this.richTextBoxCode.AppendText(chosenProcedure.InnerText);
@@ -542,6 +543,7 @@ namespace DDFCreator.DDFWindows
 					this.language.TranslateAllControlls(procedureLibrary, procedureLibrary.toolTip1);
 					procedureLibrary.ShowDialog(); // form is modal
 					System.Xml.XmlNode chosenProcedure = procedureLibrary.getChosenProcedure();
+					procedureLibrary.Dispose();
 					if (chosenProcedure != null) 
 					{
 						this.textBoxInitsequence.Text = chosenProcedure.InnerText;
@@ -577,6 +579,8 @@ namespace DDFCreator.DDFWindows
 		{
 			// Lets menuLibrary_Click open the sequence category for this box.
 			this.actualKlickedControl = (Control) sender;
+			// hier braucht die Bibliothek keine gewählte Prozedur
+			this.menuLibrary.Enabled = true;
 		}
 	}
 }

@@ -321,8 +321,9 @@ namespace DDFCreator.DDFWindows
 				node = ddf.getNode("information");
 				acceptChanges();
 			}
-			else if(areAllInputsEmpty)
+			else if(node != null)
 			{
+				// auch leere Felder werden übernommen: sie entfernen ihre Elemente
 				acceptChanges();
 			}
 			
@@ -362,7 +363,8 @@ namespace DDFCreator.DDFWindows
 		private AutoCompleteStringCollection DDF_Vendors_Load() 
 		{
 			// datei wird selektiert
-			if (File.Exists(Application.StartupPath + @"\vendors.xcq")) 
+			// eine Datei, die sich nicht lesen ließ, gibt keine Vorschläge
+			if (File.Exists(Application.StartupPath + @"\vendors.xcq") && root != null) 
 			{
 				AutoCompleteStringCollection State = new AutoCompleteStringCollection();
 				// Only element children named vendor that carry a name attribute become

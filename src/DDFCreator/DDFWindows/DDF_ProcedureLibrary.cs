@@ -165,6 +165,8 @@ namespace DDFCreator.DDFWindows
 			// The header is the pattern plus "s", so the pattern "procedure" gives the header
 			// "procedures".
 			this.listViewProcedures.Columns.Add(searchPattern +"s",164,HorizontalAlignment.Left);
+			// eine Bibliothek, die sich nicht lesen ließ, bleibt eine leere Liste
+			if (root != null)
 			foreach (XmlNode x in root.ChildNodes)
 			{
 				if (x.NodeType.Equals(XmlNodeType.Element) && x.Name.Equals(searchPattern) && x.Attributes["name"] != null)

@@ -283,9 +283,12 @@ namespace DDFCreator.DDFWindows
                 
                 buffer = (checkBoxRasterDisplay.Checked) ? "true" : "false";
                 save.AddSetting("DisplayRaster", buffer);
+                // ohne gewählte Sprache (ihre Datei fehlt im Ordner) bleibt die gespeicherte
+                if (comboBoxLanguage.SelectedItem != null) {
                 if(!(save.GetSetting("usedLanguageFile").Equals(comboBoxLanguage.SelectedItem.ToString())))
                 MessageBox.Show(language.GetTranslation("messageBoxLanguageChanged"), language.GetTranslation("messageBoxInformation"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 save.SetSetting("usedLanguageFile", comboBoxLanguage.SelectedItem.ToString());
+                }
                save.saveToFile();
                this.Close();
             }
@@ -324,6 +327,7 @@ namespace DDFCreator.DDFWindows
 		if (folderDlg.ShowDialog() == DialogResult.OK) {
             imageFolderPath.Text = folderDlg.SelectedPath;
 		}
+		folderDlg.Dispose();
         }
     }
 }

@@ -101,7 +101,7 @@ namespace DDFCreator.HelpClass
 						for (int i = 0; i < subItemIndex; i++)
 						{
 							columnWidth += this.Columns[i].Width;
-							inputBox.Width = this.Columns[i].Width;
+							inputBox.Width = this.Columns[i + 1].Width;
 						}
 						
 						while (subItemIndex >= item.SubItems.Count)
@@ -188,7 +188,8 @@ namespace DDFCreator.HelpClass
 				ListViewItem item = Items[rowIndex];
 				List<String> result = new List<string>();
 				result.Add(item.Text);
-				for (int j = 0; j < item.SubItems.Count; j++)
+				// SubItems[0] ist der Text der Zeile
+				for (int j = 1; j < item.SubItems.Count; j++)
 				{
 					result.Add(item.SubItems[j].Text);
 				}
@@ -224,9 +225,9 @@ namespace DDFCreator.HelpClass
 					}
 					else if (columnIndex > 0)
 					{
-						if (columnIndex - 1 < item.SubItems.Count)
+						if (columnIndex < item.SubItems.Count)
 						{
-							result.Add(item.SubItems[columnIndex - 1].Text);
+							result.Add(item.SubItems[columnIndex].Text);
 						}
 						else
 						{

@@ -181,11 +181,11 @@ namespace DDFCreator.Utils
                         break;
                 }
                 
-            }
-
+            // nur ein Element bringt einen eigenen Befund mit
             if (checkElem.state != CheckNode.CheckState.Success)
             {
                 checkedNodes.Add(checkElem);
+            }
             }
         }
 

@@ -166,6 +166,7 @@ namespace DDFCreator.Utils
                     if (c.Controls.Count > 0)
                     {
                         TranslateControlls(c, toolTip);
+                        continue;
                     }
                     if (!(c is Label) && !(c is GroupBox) && !(c is MenuStrip))
                     {
@@ -190,6 +191,7 @@ namespace DDFCreator.Utils
                     if(c.Controls.Count > 0)
                     {
                         TranslateControlls(c);
+                        continue;
                     }
                     
                     c.Text = GetTranslation(c.Text);

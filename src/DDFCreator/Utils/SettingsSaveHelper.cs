@@ -301,8 +301,9 @@ namespace DDFCreator.Utils
                 else
                 {
                     string
-                        suffix1 = v1[1],
-                        suffix2 = v2[1];
+                        // eine Version ohne Punkt hat keine Nachkommastellen
+                        suffix1 = v1.Length > 1 ? v1[1] : "",
+                        suffix2 = v2.Length > 1 ? v2[1] : "";
 
                     if (suffix1.Length > suffix2.Length)
                     {
