@@ -22,30 +22,37 @@ namespace DDFCreator.Tests
     public class DDFServer : IDisposable
     {
         private Process server;
+        private int port;
         public string Root = Path.Combine(Path.GetTempPath(), "ddfserver-" + Guid.NewGuid().ToString("N"));
 
         public DDFServer()
         {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
+            Directory.CreateDirectory(Path.Combine(Root, "UPDATE", "LANGUAGE"));
+            Start();
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+        }
+
+        public void Start()
+        {
             string stubs = Application.StartupPath;
             while (!File.Exists(Path.Combine(stubs, "stubs", "ddfserver.py")))
                 stubs = Path.GetDirectoryName(stubs);
-            Directory.CreateDirectory(Path.Combine(Root, "UPDATE", "LANGUAGE"));
             server = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(stubs, "stubs", "ddfserver.py") + "\" --port " + port + " --root \"" + Root + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             });
             server.StandardOutput.ReadLine();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
         }
 
         public void Dispose()
         {
             server.Kill();
+            server.WaitForExit();
         }
     }
 
@@ -88,6 +95,17 @@ namespace DDFCreator.Tests
                 Assert.Equal(2, messages.Count(m => m.StartsWith("A file of this name is already on the server")));
                 Assert.True(File.Exists(Path.Combine(uploads, Path.GetFileNameWithoutExtension(name) + "_1.xml")));
                 Assert.True(File.Exists(Path.Combine(uploads, "Light_1.gif")));
+
+                // Ohne Antwort des Servers auf die Frage nach dem Namen: ein Fehler des Hochladens
+                server.Dispose();
+                try
+                {
+                    Assert.Equal(OnlineUtil.UploadState.Error, new OnlineUtil(program.Main.Save, program.Main.Language).Upload("x.xml", new MemoryStream(Encoding.ASCII.GetBytes("<device/>"))));
+                }
+                finally
+                {
+                    server.Start();
+                }
             });
         }
 
@@ -119,6 +137,13 @@ namespace DDFCreator.Tests
                 Assert.Equal("1.3", program.Main.Save.GetSetting(language));
                 Assert.Equal(version, program.Main.Save.GetSetting("DDFCreator2.exe"));
                 File.Delete(update);
+
+                // Eine Datei, die der Server nicht liefert, lässt die vorhandene unberührt
+                File.Delete(Path.Combine(server.Root, "UPDATE", "LANGUAGE", language));
+                File.WriteAllText(Path.Combine(server.Root, "UPDATE", "version.upd"), "<version><Language><" + language + ">1.4</" + language + "></Language></version>");
+                UI.Modal(() => state = new OnlineUtil(program.Main.Save, program.Main.Language).ddfeUpdate(), list => ((Button)UI.Find(list, "buttonOK")).PerformClick());
+                Assert.Equal(OnlineUtil.DownloadState.Error, state);
+                Assert.Equal("<language name=\"Test\" />", File.ReadAllText(downloaded));
                 File.Delete(downloaded);
 
                 // Nichts Neueres: nichts wird geladen
@@ -141,6 +166,11 @@ namespace DDFCreator.Tests
                     Assert.True(watch.ElapsedMilliseconds >= 3 * 2 * 1500);
                     Assert.Equal(OnlineUtil.UploadState.Error, online.Upload("x.xml", new MemoryStream(Encoding.ASCII.GetBytes("<device/>"))));
                     Assert.False(Directory.Exists(Path.Combine(server.Root, "uploads")) && File.Exists(Path.Combine(server.Root, "uploads", "x.xml")));
+                    // Die Verbindung selbst gibt ohne Host auf, statt sich ohne Ende neu zu rufen
+                    DDF_HTTPControl connection = new DDF_HTTPControl(program.Main.Language, program.Main.Save);
+                    Assert.Throws<WebException>(() => connection.UploadFile(new MemoryStream(new byte[1]), "x.xml"));
+                    connection.DownloadFile(new MemoryStream(), "version.upd");
+                    Assert.Equal(-1, connection.DoDownload());
                 }
                 finally
                 {

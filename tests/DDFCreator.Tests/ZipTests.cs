@@ -46,8 +46,10 @@ namespace DDFCreator.Tests
                 Assert.Equal("spot.zip", form.Text);
                 Assert.Equal(new[] { "Light.gif", "icons/ZipOnly.png", "spot.xml" }, Entries(zip));
                 string xml = form.Ddf.getRootNode().OuterXml;
-                form.Close();
+                // Ein Icon, das nicht mehr zu lesen ist: das Archiv gilt nicht als gespeichert
                 File.Delete(icon);
+                Assert.False(form.saveFileAs(Path.Combine(Path.GetTempPath(), "spot-missing.zip")));
+                form.Close();
 
                 DDFForm opened = program.Main.openDDF(zip);
                 Assert.Equal(xml, opened.Ddf.getRootNode().OuterXml);

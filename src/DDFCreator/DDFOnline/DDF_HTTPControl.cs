@@ -89,6 +89,9 @@ namespace DDFCreator.DDFOnline
             else
             {
                 Connect();
+                // Connect does not reach the server: without a connection the upload ends here
+                if (!isConnected())
+                    throw new WebException("DDF_HTTPControl, UploadFile: no connection");
                 UploadFile(InputStream, ServerFileName);
             }
         }
@@ -160,7 +163,11 @@ namespace DDFCreator.DDFOnline
             {
                 Connect();
                 
-                DownloadFile(OutputStream, ServerFileName);
+                // without a connection there is no stream, and DoDownload reports -1
+                if (isConnected())
+                    DownloadFile(OutputStream, ServerFileName);
+                else
+                    this.webStream = null;
             }
         }
 
@@ -229,7 +236,7 @@ namespace DDFCreator.DDFOnline
 
         public bool fileOnServer(String FileName)
         {
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("http://www.ddfserver.example/joomla/index.php?option=com_ddfupload&task=checkexistance&filename=" + FileName);
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("http://www.ddfserver.example/joomla/index.php?option=com_ddfupload&task=checkexistance&filename=" + Uri.EscapeDataString(FileName));
             WebResponse response = httpWebRequest.GetResponse();
             
             bool exists = htmlResponse.FileExists(response.GetResponseStream());

@@ -161,6 +161,8 @@ namespace DDFCreator.DDFOnline{
 				}
 				if (erg){
 					endSequenceDDFUpload();
+				}else{
+					progress.Close();
 				}
 				if (connection.isConnected()){
 					connection.Disconnect();
@@ -187,7 +189,14 @@ namespace DDFCreator.DDFOnline{
 				setState(3, 0);
 				
 				UploadState erg;
-				if ((erg = CheckAndOpenUpload(FileName, true, UploadStream)) == UploadState.FileExisting){
+				// the existence check may fail like the upload itself: a server error
+				try{
+					erg = CheckAndOpenUpload(FileName, true, UploadStream);
+				}catch(System.Net.WebException ex){
+					Console.WriteLine("OnlineUtil, UploadFile: " + ex.Message);
+					erg = UploadState.Error;
+				}
+				if (erg == UploadState.FileExisting){
 					setState(4, 0);
 					connection.Disconnect();
 					progress.Close();
@@ -207,7 +216,7 @@ namespace DDFCreator.DDFOnline{
 						if (count == -1){
 							return UploadState.Error;
 						}
-						byteCount += count;
+						Interlocked.Add(ref byteCount, count);
 						int pbValue = 0;
 						if (connection.FileSize > 0){
 							pbValue = (int)((connection.BytesTotal*100)/connection.FileSize);
@@ -279,7 +288,7 @@ namespace DDFCreator.DDFOnline{
 					if (count == -1){
 						return DownloadState.Error;
 					}
-					byteCount += count;
+					Interlocked.Add(ref byteCount, count);
 					int pbValue = 0;
 					if (connection.FileSize > 0){
 						pbValue = (int)((connection.BytesTotal*100)/connection.FileSize);
@@ -311,6 +320,7 @@ namespace DDFCreator.DDFOnline{
 					System.Windows.Forms.Application.DoEvents();
 					count = connection.DoDownload();
 					if (count == -1){
+						UpdateError();
 						return DownloadState.Error;
 					}
 				}while (count > 0);
@@ -326,14 +336,17 @@ namespace DDFCreator.DDFOnline{
 					if (state.Equals(FileSelection.FilesSelected)){
 						foreach (PathElement paE in save.FilesToUpdate()){
 							if (selectedFiles.Contains(paE.getFileName())){
-								FileStream fileS;
+								// the local file is only replaced once the download is complete
+								MemoryStream fileS = new MemoryStream();
+								string target;
 								if (paE.getFileName().Equals(ElementUtil.applicationName)){
-									fileS = File.Create(paE.getFolder() + "\\" + ElementUtil.updateApplicationName);
+									target = paE.getFolder() + "\\" + ElementUtil.updateApplicationName;
 								}else{
-									fileS = File.Create(paE.getPath());
+									target = paE.getPath();
 								} 
 								erg &= DownloadFile(paE.getFileName(), fileS) == DownloadState.Success;
 								if (erg){
+									File.WriteAllBytes(target, fileS.ToArray());
 									save.updateVersion(paE.getFileName());
 								}
 								fileS.Close();
@@ -343,9 +356,10 @@ namespace DDFCreator.DDFOnline{
 						this.connection.ChangeDir("LANGUAGE");
 						foreach (PathElement paE in save.FilesToUpdate("Language")){
 							if (selectedFiles.Contains(paE.getFileName())){
-								FileStream fileS = File.Create(paE.getPath());
+								MemoryStream fileS = new MemoryStream();
 								erg &= DownloadFile(paE.getFileName(), fileS) == DownloadState.Success;
 								if (erg){
+									File.WriteAllBytes(paE.getPath(), fileS.ToArray());
 									save.updateVersion(paE.getFileName());
 								}
 								fileS.Close();
@@ -359,6 +373,8 @@ namespace DDFCreator.DDFOnline{
 					}
 					if (erg){
 						endSequenceUpdate(counter);
+					}else{
+						UpdateError();
 					}
 					
 					if (connection.isConnected()){
@@ -424,8 +440,8 @@ namespace DDFCreator.DDFOnline{
 		}
 		
 		void processKBSek(){
-			this.kpPerSek = (int) (byteCount / 1024);
-			byteCount = 0;
+			// the transfer adds to the counter on the UI thread meanwhile
+			this.kpPerSek = (int) (Interlocked.Exchange(ref byteCount, 0) / 1024);
 		}
 	}
 }

@@ -22,6 +22,7 @@ namespace DDFCreator.DDFOnline{
 		
 		public Pinger(string newURI, SettingsSaveHelper newSave, int Tests, int ByteArraySize): this(newURI, newSave, Tests){
 			byteLength = ByteArraySize;
+			this.sendBytes = new byte [byteLength];
 		}
 		
 		/* Ping 3 times with 256 byte block

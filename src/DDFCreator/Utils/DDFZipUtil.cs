@@ -50,8 +50,9 @@ namespace DDFCreator.Utils
             {
                 FileStream fs = File.Create(path);
 
-                generateZipFile(fileNames, fs);
-                fs.Close();
+                // ein Fehler beim Schreiben kommt bis hierher und gibt false
+                try { generateZipFile(fileNames, fs); }
+                finally { fs.Close(); }
 
                 ZipFile test = new ZipFile(path);
                 bool erg = test.TestArchive(true);
@@ -100,7 +101,7 @@ namespace DDFCreator.Utils
             catch (System.Exception exc)
             {
                 Console.WriteLine("DDFZipUtil, gernateZipFile (Stream):"+exc.Message);
-
+                throw;
             }
         }
 
@@ -120,6 +121,7 @@ namespace DDFCreator.Utils
             catch (System.Exception exc)
             {
                 Console.WriteLine("DDFZipUtil, writeFileToZip: "+exc.Message);
+                throw;
             }
         }
 
@@ -145,6 +147,7 @@ namespace DDFCreator.Utils
             catch (System.Exception exc)
             {
                 Console.WriteLine("DDFZipUtil, writeFileToZip (Stream) "+exc.Message);
+                throw;
             }
         }
         #endregion
