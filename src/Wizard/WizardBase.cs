@@ -169,6 +169,8 @@ namespace Wizard
             Comparison<WizardStep> wsComparer = new Comparison<WizardStep>(wizardStepCompare);
 
             wizardList.Sort(wsComparer);
+            if (wizardList.Count == 0)
+                throw new WrongWizardXmlException("Wrong XML-File: no step");
             StartElement = buildChainFromList(wizardList);
         }
 

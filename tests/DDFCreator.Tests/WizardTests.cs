@@ -71,6 +71,31 @@ namespace DDFCreator.Tests
         }
 
         [Fact]
+        public void AGridWithNewLinesKeepsItsRowsWhenTheStepIsEnteredAgain()
+        {
+            program.Run(() =>
+            {
+                XmlDocument document = new XmlDocument();
+                document.Load(Path.Combine(Application.StartupPath, "example.xml"));
+                ((XmlElement)document.SelectSingleNode("//GridView")).SetAttribute("UserAddLine", "true");
+                string file = Path.Combine(Path.GetTempPath(), "wizard-addline.xml");
+                document.Save(file);
+                ExampleForm form = new ExampleForm(file);
+                form.Show();
+                form.ButtonNext.PerformClick();
+                Control<WizardButton>(form).PerformClick();
+                Assert.Equal(3, Control<WizardGridView>(form).Rows.Count);
+                for (int i = 0; i < 2; i++)
+                {
+                    form.ButtonNext.PerformClick();
+                    form.ButtonBack.PerformClick();
+                }
+                Assert.Equal(3, Control<WizardGridView>(form).Rows.Count);
+                form.Close();
+            });
+        }
+
+        [Fact]
         public void TheIfElseActionSkipsAStepAndBackReturnsOnTheWayTaken()
         {
             program.Run(() =>

@@ -113,6 +113,8 @@ namespace Wizard.Controls
             List<DataGridViewRow> returnList = new List<DataGridViewRow>();
             foreach (DataGridViewRow row in Rows)
             {
+                // the row for a new line is no data
+                if (!row.IsNewRow)
                 returnList.Add(row);
             }
             data.DataObject = returnList;
@@ -130,10 +132,11 @@ namespace Wizard.Controls
                 retValue += "\r\n";
             }
 
-            if (Rows.Count > 0)
+            if (Rows.Count > 0 && !Rows[0].IsNewRow)
             {
                 for (int i = 0; i < Rows.Count; i++)
                 {
+                    if (!Rows[i].IsNewRow)
                     retValue += StringFromRow(Rows[i]);
                 }
                 return retValue;
