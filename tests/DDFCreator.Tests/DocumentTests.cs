@@ -193,6 +193,16 @@ namespace DDFCreator.Tests
                 Active.Ddf.isChanged = true;
                 UI.Modal(() => UI.Click(program.Main, "menuClose"), UI.Answer("Yes"), dialog => dialog.Close());
                 Assert.Single(program.Main.MdiChildren);
+                // Ein Name, unter dem nicht gespeichert werden kann: das Fenster bleibt ebenso
+                var messages = UI.Modal(() => UI.Click(program.Main, "menuClose"), UI.Answer("Yes"), dialog =>
+                {
+                    System.Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+                    all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+                    all(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = "/proc/new.xml";
+                    all(dialog).OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                });
+                Assert.Equal(2, messages.Count);
+                Assert.Single(program.Main.MdiChildren);
             });
         }
 
