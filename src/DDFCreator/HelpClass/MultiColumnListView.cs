@@ -101,8 +101,8 @@ namespace DDFCreator.HelpClass
 						for (int i = 0; i < subItemIndex; i++)
 						{
 							columnWidth += this.Columns[i].Width;
-							inputBox.Width = this.Columns[i + 1].Width;
 						}
+						inputBox.Width = this.Columns[subItemIndex].Width;
 						
 						while (subItemIndex >= item.SubItems.Count)
 						{
