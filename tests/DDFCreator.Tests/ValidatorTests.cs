@@ -158,6 +158,11 @@ namespace DDFCreator.Tests
                 Assert.Single(check.endCheck());
                 Apply(result);
                 Assert.Equal("", ddf.getNode("label").InnerText);
+                // Ein neuer Innertext ersetzt die vorhandenen Textelemente
+                result = Check("<label caption=\"L\" top=\"0\" left=\"0\">text</label>");
+                result.Single().newInnerText = "neu";
+                Apply(result);
+                Assert.Equal("neu", ddf.getNode("label").InnerText);
             });
         }
     }

@@ -96,8 +96,8 @@ namespace DDFCreator.HelpClass
 					{
 						Node.InnerText = newInnerText;
 					}
-					// suche nach allen Textelementen.
-					else if (newInnerText.Equals(""))
+					// suche nach allen Textelementen und ersetze sie durch den neuen Innertext.
+					else
 					{
 						foreach (XmlText txtElement in textNodeList)
 						{
@@ -105,6 +105,8 @@ namespace DDFCreator.HelpClass
 
 						}
 						textNodeList.Clear();
+						if (!newInnerText.Equals(""))
+							Node.AppendChild(Node.OwnerDocument.CreateTextNode(newInnerText));
 					}
 
 				}
