@@ -155,6 +155,8 @@ namespace DDFCreator.DDFOnline
                 catch (Exception e)
                 {
                     Console.WriteLine("DDF_HTTPControl, DownloadFile: " +e.Message);
+                    // without an answer there is no stream either, and DoDownload reports -1
+                    this.webStream = null;
                 }
 
                 this.DownloadStream = OutputStream;

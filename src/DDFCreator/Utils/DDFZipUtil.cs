@@ -165,6 +165,8 @@ namespace DDFCreator.Utils
             ms.Write(b, 0, b.Length);
             ms.Position = 0;
 
+            // ein vorher geladenes Archiv wird geschlossen, sein XML-Eintrag gilt nicht mehr
+            reset();
             zip = new ZipFile(ms);
             if(!isValidDDFZip()){
                 reset();
