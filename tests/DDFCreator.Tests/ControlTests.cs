@@ -53,6 +53,23 @@ namespace DDFCreator.Tests
                 Assert.Equal(2, Get<Options>(form).Controls.OfType<Option>().Count());
                 Assert.Equal("Device name", Get<Devicename>(form).Text);
                 Assert.Equal(new System.Drawing.Rectangle(10, 250, 50, 17), Get<Command>(form).Bounds);
+
+                // Ein Icon, das kein Bild ist, nimmt dem gelesenen davor nichts
+                string broken = Path.Combine(Application.StartupPath, "Images", "Icons", "Broken.png");
+                File.WriteAllText(broken, "no image");
+                XmlNodeList items = form.Ddf.getRootNode().SelectNodes("//item[@color]");
+                items[0].Attributes.Append(form.Ddf.getNewAttribute("icon")).Value = "Icon.png";
+                items[1].Attributes.Append(form.Ddf.getNewAttribute("icon")).Value = "Broken.png";
+                form.Ddf.refresh();
+                System.Exception drawError = null;
+                System.Threading.ThreadExceptionEventHandler catcher = (sender, e) => drawError = e.Exception;
+                Application.ThreadException += catcher;
+                Get<ImageDropdown>(form).DroppedDown = true;
+                Application.DoEvents();
+                Get<ImageDropdown>(form).DroppedDown = false;
+                Application.ThreadException -= catcher;
+                File.Delete(broken);
+                Assert.Null(drawError);
             });
         }
 

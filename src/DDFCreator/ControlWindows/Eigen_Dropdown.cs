@@ -90,8 +90,10 @@ namespace DDFCreator.ControlWindows {
 								io = System.IO.File.OpenRead(path);
 							}
 							
-							this.pictureBoxIcon.Image = new Bitmap(io);
-							io.Close();
+							// eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
+							using (io)
+							using (Bitmap streamImage = new Bitmap(io))
+								this.pictureBoxIcon.Image = new Bitmap(streamImage);
 						}
 						catch(Exception e2) {
 							System.Console.WriteLine("Eigen_Dropdown, itemListView_SelectedIndexChanged: " + e2.Message);

@@ -100,9 +100,10 @@ namespace DDFCreator.ControlWindows
                             }
                             // Any failure to open or decode the file goes to the catch below,
                             // which clears the preview rather than letting the exception through.
-                            pictureBoxIcon.Image = new System.Drawing.Bitmap(icoFileStream);
-
-                            icoFileStream.Close();
+                            // The preview is a copy, since GDI+ needs a bitmap's stream open.
+                            using (icoFileStream)
+                            using (System.Drawing.Bitmap streamImage = new System.Drawing.Bitmap(icoFileStream))
+                                pictureBoxIcon.Image = new System.Drawing.Bitmap(streamImage);
                         }
                         catch (Exception ex)
                         {

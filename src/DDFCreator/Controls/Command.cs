@@ -78,8 +78,10 @@ namespace DDFCreator.Controls
                         imageIn = File.OpenRead(iconPath);
                         pE = new HelpClass.PathElement(iconPath, "icons");
                     }
-                    this.originalImage = new Bitmap(imageIn);
-                    imageIn.Close();
+                    // eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
+                    using (imageIn)
+                    using (Bitmap streamImage = new Bitmap(imageIn))
+                        this.originalImage = new Bitmap(streamImage);
                     this.ImageAlign = ContentAlignment.MiddleLeft;
                     this.TextAlign = ContentAlignment.MiddleRight;
                     this.getHelpControlSize();

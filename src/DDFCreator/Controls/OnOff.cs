@@ -68,8 +68,10 @@ namespace DDFCreator.Controls {
                         fs = File.OpenRead(locationPath);
                         path = new HelpClass.PathElement(locationPath, "icons");
                     }
-                    originalImage = new Bitmap(fs);
-                    fs.Close();
+                    // eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
+                    using (fs)
+                    using (Bitmap streamImage = new Bitmap(fs))
+                        originalImage = new Bitmap(streamImage);
                     this.ImageAlign = ContentAlignment.MiddleLeft;
                     this.TextAlign = ContentAlignment.MiddleRight;
                     getHelpControlSize(); 

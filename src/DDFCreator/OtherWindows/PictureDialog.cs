@@ -105,8 +105,10 @@ namespace DDFCreator.OtherWindows
                 return;
             try
             {
+                // eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
                 using (Stream fs = File.OpenRead(Path.Combine(folder, FileName)))
-                    pictureBoxPreview.Image = new Bitmap(fs);
+                using (Bitmap streamImage = new Bitmap(fs))
+                    pictureBoxPreview.Image = new Bitmap(streamImage);
             }
             catch (Exception ex)
             {

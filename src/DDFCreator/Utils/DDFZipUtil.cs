@@ -248,8 +248,11 @@ namespace DDFCreator.Utils
                 fs = File.OpenRead(filePath);
                 path = new PathElement(filePath, folder);
             }
-            System.Drawing.Bitmap image = new System.Drawing.Bitmap(fs);
-            fs.Close();
+            // eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
+            System.Drawing.Bitmap image;
+            using (fs)
+            using (System.Drawing.Bitmap streamImage = new System.Drawing.Bitmap(fs))
+                image = new System.Drawing.Bitmap(streamImage);
             elem.addPath(path);
             return image;
         }
