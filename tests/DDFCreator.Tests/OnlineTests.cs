@@ -138,13 +138,15 @@ namespace DDFCreator.Tests
                 Assert.Equal(version, program.Main.Save.GetSetting("DDFCreator2.exe"));
                 File.Delete(update);
 
-                // Eine Datei, die der Server nicht liefert, lässt die vorhandene unberührt
+                // Eine Datei, die der Server nicht liefert, lässt die vorhandene unberührt, auch nach einer, die er liefert
                 File.Delete(Path.Combine(server.Root, "UPDATE", "LANGUAGE", language));
-                File.WriteAllText(Path.Combine(server.Root, "UPDATE", "version.upd"), "<version><Language><" + language + ">1.4</" + language + "></Language></version>");
+                File.WriteAllText(Path.Combine(server.Root, "UPDATE", "LANGUAGE", "A" + language), new string('x', 20000));
+                File.WriteAllText(Path.Combine(server.Root, "UPDATE", "version.upd"), "<version><Language><A" + language + ">1.4</A" + language + "><" + language + ">1.4</" + language + "></Language></version>");
                 UI.Modal(() => state = new OnlineUtil(program.Main.Save, program.Main.Language).ddfeUpdate(), list => ((Button)UI.Find(list, "buttonOK")).PerformClick());
                 Assert.Equal(OnlineUtil.DownloadState.Error, state);
                 Assert.Equal("<language name=\"Test\" />", File.ReadAllText(downloaded));
                 File.Delete(downloaded);
+                File.Delete(Path.Combine(Application.StartupPath, "Language", "A" + language));
 
                 // Nichts Neueres: nichts wird geladen
                 File.WriteAllText(Path.Combine(server.Root, "UPDATE", "version.upd"), "<version><DDFCreator2.exe>1.0</DDFCreator2.exe><Language /></version>");
