@@ -106,6 +106,19 @@ namespace DDFCreator.Tests
                 {
                     server.Start();
                 }
+
+                // Ein Server, der die Datei nicht ablegen kann und ohne Antwort bleibt: ebenso ein Fehler
+                Directory.Move(uploads, uploads + ".kept");
+                File.WriteAllText(uploads, "");
+                try
+                {
+                    Assert.Equal(OnlineUtil.UploadState.Error, new OnlineUtil(program.Main.Save, program.Main.Language).Upload("x.xml", new MemoryStream(Encoding.ASCII.GetBytes("<device/>"))));
+                }
+                finally
+                {
+                    File.Delete(uploads);
+                    Directory.Move(uploads + ".kept", uploads);
+                }
             });
         }
 

@@ -226,7 +226,15 @@ namespace DDFCreator.DDFOnline{
 					threadRunBool = false;
 					
 					//Process and return the error/success message from the ddf server
-					if (DDF_HTMLResponse.ResponseState.Success == connection.processResponse()){
+					// a server that gives no answer is an upload error, like a failed existence check
+					DDF_HTMLResponse.ResponseState response;
+					try{
+						response = connection.processResponse();
+					}catch(System.Net.WebException ex){
+						Console.WriteLine("OnlineUtil, UploadFile: " + ex.Message);
+						response = DDF_HTMLResponse.ResponseState.Error;
+					}
+					if (DDF_HTMLResponse.ResponseState.Success == response){
 						return UploadState.Success;
 					}else{
 						return UploadState.Error;
