@@ -90,10 +90,7 @@ namespace DDFCreator.ControlWindows {
 								io = System.IO.File.OpenRead(path);
 							}
 							
-							// eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
-							using (io)
-							using (Bitmap streamImage = new Bitmap(io))
-								this.pictureBoxIcon.Image = new Bitmap(streamImage);
+							this.pictureBoxIcon.Image = DDFZipUtil.readImage(io);
 						}
 						catch(Exception e2) {
 							System.Console.WriteLine("Eigen_Dropdown, itemListView_SelectedIndexChanged: " + e2.Message);

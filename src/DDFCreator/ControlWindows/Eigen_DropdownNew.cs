@@ -100,10 +100,7 @@ namespace DDFCreator.ControlWindows
                             }
                             // Any failure to open or decode the file goes to the catch below,
                             // which clears the preview rather than letting the exception through.
-                            // The preview is a copy, since GDI+ needs a bitmap's stream open.
-                            using (icoFileStream)
-                            using (System.Drawing.Bitmap streamImage = new System.Drawing.Bitmap(icoFileStream))
-                                pictureBoxIcon.Image = new System.Drawing.Bitmap(streamImage);
+                            pictureBoxIcon.Image = DDFCreator.Utils.DDFZipUtil.readImage(icoFileStream);
                         }
                         catch (Exception ex)
                         {

@@ -78,10 +78,7 @@ namespace DDFCreator.Controls
                         imageIn = File.OpenRead(iconPath);
                         pE = new HelpClass.PathElement(iconPath, "icons");
                     }
-                    // eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
-                    using (imageIn)
-                    using (Bitmap streamImage = new Bitmap(imageIn))
-                        this.originalImage = new Bitmap(streamImage);
+                    this.originalImage = DDFZipUtil.readImage(imageIn);
                     this.ImageAlign = ContentAlignment.MiddleLeft;
                     this.TextAlign = ContentAlignment.MiddleRight;
                     this.getHelpControlSize();

@@ -68,10 +68,7 @@ namespace DDFCreator.Controls {
                         fs = File.OpenRead(locationPath);
                         path = new HelpClass.PathElement(locationPath, "icons");
                     }
-                    // eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
-                    using (fs)
-                    using (Bitmap streamImage = new Bitmap(fs))
-                        originalImage = new Bitmap(streamImage);
+                    originalImage = DDFZipUtil.readImage(fs);
                     this.ImageAlign = ContentAlignment.MiddleLeft;
                     this.TextAlign = ContentAlignment.MiddleRight;
                     getHelpControlSize(); 

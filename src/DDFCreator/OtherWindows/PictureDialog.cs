@@ -105,10 +105,7 @@ namespace DDFCreator.OtherWindows
                 return;
             try
             {
-                // eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
-                using (Stream fs = File.OpenRead(Path.Combine(folder, FileName)))
-                using (Bitmap streamImage = new Bitmap(fs))
-                    pictureBoxPreview.Image = new Bitmap(streamImage);
+                pictureBoxPreview.Image = DDFZipUtil.readImage(File.OpenRead(Path.Combine(folder, FileName)));
             }
             catch (Exception ex)
             {

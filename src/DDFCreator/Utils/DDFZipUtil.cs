@@ -248,13 +248,20 @@ namespace DDFCreator.Utils
                 fs = File.OpenRead(filePath);
                 path = new PathElement(filePath, folder);
             }
-            // eine Kopie, da GDI+ den Stream eines Bitmaps offen braucht
-            System.Drawing.Bitmap image;
-            using (fs)
-            using (System.Drawing.Bitmap streamImage = new System.Drawing.Bitmap(fs))
-                image = new System.Drawing.Bitmap(streamImage);
+            System.Drawing.Bitmap image = readImage(fs);
             elem.addPath(path);
             return image;
+        }
+
+        /// <summary>
+        /// Liest ein Bild aus dem Stream und schließt ihn, auch wenn er kein Bild enthält. Zurück
+        /// kommt eine Kopie, da GDI+ den Stream eines Bitmaps sonst offen braucht.
+        /// </summary>
+        public static System.Drawing.Bitmap readImage(Stream stream)
+        {
+            using (stream)
+            using (System.Drawing.Bitmap streamImage = new System.Drawing.Bitmap(stream))
+                return new System.Drawing.Bitmap(streamImage);
         }
 
         public bool hasFileInZip(string fileName)
