@@ -132,6 +132,8 @@ namespace DDFCreator.DDFOnline
 
         public void DownloadFile(Stream OutputStream, string ServerFileName)
         {
+            // without an answer, or without a connection, there is no stream, and DoDownload reports -1
+            this.webStream = null;
             if (isConnected())
             {
                 Bytes_Total = 0;
@@ -155,8 +157,6 @@ namespace DDFCreator.DDFOnline
                 catch (Exception e)
                 {
                     Console.WriteLine("DDF_HTTPControl, DownloadFile: " +e.Message);
-                    // without an answer there is no stream either, and DoDownload reports -1
-                    this.webStream = null;
                 }
 
                 this.DownloadStream = OutputStream;
@@ -165,11 +165,8 @@ namespace DDFCreator.DDFOnline
             {
                 Connect();
                 
-                // without a connection there is no stream, and DoDownload reports -1
                 if (isConnected())
                     DownloadFile(OutputStream, ServerFileName);
-                else
-                    this.webStream = null;
             }
         }
 
