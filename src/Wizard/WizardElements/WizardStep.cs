@@ -206,7 +206,7 @@ namespace Wizard.WizardElements
             {
                 if ( ( aInfo.StartInfo & filter ) == filter )
                 {
-                    if ( aInfo.Action == 0 && aInfo.Delegate.HasIndex )
+                    if ( aInfo.Action == ActionInfo.CommonActions.Unknown && aInfo.Delegate.HasIndex )
                     {
                         PerformDelegateAction( wBase, aInfo );
                     }
