@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Wizard.Info;
+using Wizard.WizardElements;
 
 namespace Wizard.Controls
 {
@@ -43,7 +44,7 @@ namespace Wizard.Controls
         {
             int slot = wBase.Height / (allControls.Count + 2);
 
-            PlaceControl(10, (slot * Offset) + ((slot - Height) / 2));
+            PlaceControl(WizardStep.LEFTOFFSET, (slot * Offset) + ((slot - Height) / 2));
             wBase.Controls.Add(this);
 
             if (DependendLabel != null) DependendLabel.PlaceDependend(wBase, this);

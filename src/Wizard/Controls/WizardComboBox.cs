@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Wizard.Info;
+using Wizard.WizardElements;
 
 namespace Wizard.Controls
 {
@@ -45,7 +46,7 @@ namespace Wizard.Controls
             Width = wBase.Width - 20;
             Anchor = AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Left;
 
-            PlaceControl(10, (slot * Offset) + ((slot - Height) / 2));
+            PlaceControl(WizardStep.LEFTOFFSET, (slot * Offset) + ((slot - Height) / 2));
             wBase.Controls.Add(this);
 
             if (DependendLabel != null) DependendLabel.PlaceDependend(wBase, this);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Wizard.Info;
+using Wizard.WizardElements;
 
 namespace Wizard.Controls
 {
@@ -61,7 +62,7 @@ namespace Wizard.Controls
         {
             int slot = wBase.Height / (allControls.Count + 2);
 
-            PlaceControl(10, (slot * Offset) + ((slot - Height) / 2));
+            PlaceControl(WizardStep.LEFTOFFSET, (slot * Offset) + ((slot - Height) / 2));
 
             WizardStepData data = wBase.GetData(o_Info.Source.StepKey, o_Info.Source.ListIndex);
             Text = data.DataObject != null ? data.DataObject.ToString() : "Kein Text!";

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Wizard.Info;
+using Wizard.WizardElements;
 
 namespace Wizard.Controls
 {
@@ -68,7 +69,7 @@ namespace Wizard.Controls
 
             Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right | AnchorStyles.Left;
 
-            PlaceControl(10, slot * Offset + (slot - Height) / 2);
+            PlaceControl(WizardStep.LEFTOFFSET, slot * Offset + (slot - Height) / 2);
             PlaceRadioButtons(slot);
 
             wBase.Controls.Add(this);
