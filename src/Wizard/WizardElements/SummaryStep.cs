@@ -38,7 +38,7 @@ namespace Wizard.WizardElements
             summaryTextBox.Left = summaryTextBox.Top = 10;
             summaryTextBox.Height = wBase.Height - 20;
             summaryTextBox.Width = wBase.Width - 20;
-            summaryTextBox.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+            summaryTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             wBase.Controls.Add( summaryTextBox );
 
             this.summaryTextBox.Text = "";
