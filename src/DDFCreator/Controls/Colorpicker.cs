@@ -46,14 +46,14 @@ namespace DDFCreator.Controls
                 {
                     bmp = File.OpenRead(Application.StartupPath + "\\cp.gxc");
                     output = new Bitmap(bmp);
-                    this.Image = (Image)output;
+                    this.Image = output;
                     bmp.Close();
                 }
                 else if(node.Attributes["layout"].InnerText.Equals("2"))
                 {
                     bmp = File.OpenRead(Application.StartupPath + "\\cp2.gxc");
                     output = new Bitmap(bmp);
-                    this.Image = (Image)output;
+                    this.Image = output;
                     bmp.Close();                  
                 }
             }
@@ -221,7 +221,7 @@ namespace DDFCreator.Controls
 
         public void removeRectangle()
         {
-            ((ControlScaleRectangle)this.rect).removeRectangle();
+            this.rect.removeRectangle();
         }
 
         public void drawRectangle()

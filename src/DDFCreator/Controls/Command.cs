@@ -253,7 +253,7 @@ namespace DDFCreator.Controls
 
         public void removeRectangle()
         {
-            ((ControlScaleRectangle)this.rect).removeRectangle();
+            this.rect.removeRectangle();
         }
 
         public void drawRectangle()
