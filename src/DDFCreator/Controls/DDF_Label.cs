@@ -65,7 +65,7 @@ namespace DDFCreator.Controls
         /// <summary>
         /// Handler for mouse-click-down-event on control.
         /// If left mouse button: Save the current position and activate move.
-        /// If right mouse button: Show the ankommen menu for this control.
+        /// If right mouse button: Show the context menu for this control.
         /// </summary>
         private void DDF_Label_MouseDown(object sender, MouseEventArgs e)
         {
