@@ -362,7 +362,6 @@ namespace DDFCreator.OtherWindows
 
         private void DDFForm_KeyUp(object sender, KeyEventArgs e)
         {
-            // Stub
         }
 
         private void DDFForm_Closing(object sender, CancelEventArgs e)
