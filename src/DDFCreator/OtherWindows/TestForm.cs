@@ -94,9 +94,9 @@ namespace DDFCreator.OtherWindows
 			// / Subitem1.
 			for (int i=1; i<=10; i++)
 			{
-				ListViewItem vvv = new ListViewItem("Test"+i);
-				vvv.SubItems.Add("Subitem"+i);
-				listView1.Items.Add(vvv);
+				ListViewItem item = new ListViewItem("Test"+i);
+				item.SubItems.Add("Subitem"+i);
+				listView1.Items.Add(item);
 			}
 		}
 	}
