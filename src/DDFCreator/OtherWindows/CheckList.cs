@@ -81,12 +81,11 @@ namespace DDFCreator.OtherWindows
         {
             if (linkNodesToElements.ContainsKey(e.Node))
             {
-                object o = linkNodesToElements[e.Node];
+                CheckElement ce = linkNodesToElements[e.Node];
 
-                if ((o != null) && (o is CheckElement))
+                if (ce != null)
                 {
                     // Informationen zu dem Element anzeigen
-                    CheckElement ce = (CheckElement)o;
                     // Set before the radio buttons are changed below, because their CheckedChanged
                     // handlers write into actualElement.
                     actualElement = ce;
