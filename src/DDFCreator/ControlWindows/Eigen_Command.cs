@@ -700,12 +700,11 @@ namespace DDFCreator.ControlWindows
 
 				dialog.ShowDialog();
 
-				XmlNode node;
-				node = dialog.getChosenProcedure();
+				XmlNode chosenProcedure = dialog.getChosenProcedure();
 				dialog.Dispose();
 				
-				if (node != null)
-					this.actualKlickedTextBox.Text = node.InnerText;
+				if (chosenProcedure != null)
+					this.actualKlickedTextBox.Text = chosenProcedure.InnerText;
 			}
 			else
 				MessageBox.Show(language.GetTranslation("messageBoxProcedures_xcqNotFound"), 
