@@ -8,11 +8,11 @@ using DDFCreator.Utils;
 namespace DDFCreator.ControlWindows
 {
     /// <summary>
-    /// Dialog for editing a marker specifying a label position.
+    /// Dialog for editing a label: its caption and position.
     /// </summary>
     public class Eigen_Label : Form
     {
-        private XmlNode node;			// marker
+        private XmlNode node;			// label
         private XMLUtil ddf;			// full definition
         private MultiLanguageHelper language;		// translations
         private System.Windows.Forms.Button buttonAbbrechen;
