@@ -419,21 +419,21 @@ namespace DDFCreator.Utils
             {
                 shiftEnable = true;
             }
-            else if (e.Control && ((int)e.KeyCode).Equals(67))//STRG + c
+            else if (e.Control && e.KeyCode == Keys.C)//STRG + c
             {
                 Copy();
 
             }
-            else if (e.Control && ((int)e.KeyCode).Equals(86))//STRG + v
+            else if (e.Control && e.KeyCode == Keys.V)//STRG + v
             {
                 Paste();
 
             }
-            else if (e.Control && ((int)e.KeyCode).Equals(88))//STRG + x
+            else if (e.Control && e.KeyCode == Keys.X)//STRG + x
             {
                 Cut();
             }
-            else if (e.Control && ((int)e.KeyCode).Equals(90) && ddf.getBackUpTableCount() > 0)//STRG + z
+            else if (e.Control && e.KeyCode == Keys.Z && ddf.getBackUpTableCount() > 0)//STRG + z
             {
                 ddf.restoreBack();
                 ddf.refresh();
@@ -449,7 +449,7 @@ namespace DDFCreator.Utils
             /**
              * ST+ @ schlatet der Einzeloptionsdurchschalter an oder aus
              */
-            else if (((int)e.KeyCode).Equals(191))
+            else if (e.KeyCode == Keys.OemQuestion)
             {
                 singleOptionEnable = !singleOptionEnable;
 
@@ -468,7 +468,7 @@ namespace DDFCreator.Utils
             /**
             * Entf: markierte Controls löschen
             */
-            else if (((int)e.KeyCode).Equals(46))
+            else if (e.KeyCode == Keys.Delete)
             {
                 deleteMarkedControls();
                 ddf.refresh();
@@ -488,7 +488,7 @@ namespace DDFCreator.Utils
             /**
              * HochPfeil
              */
-            if (((int)e.KeyCode).Equals(38))
+            if (e.KeyCode == Keys.Up)
             {
                 moveControlsViaKey(-save.GetSettingInt("Raster"), true);
                 mainForm.timerKeyMove.Enabled = false;
@@ -497,7 +497,7 @@ namespace DDFCreator.Utils
             /**
              * RunterPfeil
              */
-            else if (((int)e.KeyCode).Equals(40))
+            else if (e.KeyCode == Keys.Down)
             {
                 moveControlsViaKey(save.GetSettingInt("Raster"), true);
                 mainForm.timerKeyMove.Enabled = false;
@@ -506,7 +506,7 @@ namespace DDFCreator.Utils
             /**
              * RechtsPfeil
              */
-            else if (((int)e.KeyCode).Equals(39))
+            else if (e.KeyCode == Keys.Right)
             {
                 moveControlsViaKey(save.GetSettingInt("Raster"), false);
                 mainForm.timerKeyMove.Enabled = false;
@@ -515,7 +515,7 @@ namespace DDFCreator.Utils
             /**
              * LinksPfeil
              */
-            else if (((int)e.KeyCode).Equals(37))
+            else if (e.KeyCode == Keys.Left)
             {
                 moveControlsViaKey(-save.GetSettingInt("Raster"), false);
                 mainForm.timerKeyMove.Enabled = false;
