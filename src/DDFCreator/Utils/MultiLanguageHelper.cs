@@ -13,7 +13,7 @@ namespace DDFCreator.Utils
     {
         private XmlElement root;
         private string usedLanguageFile;
-        private XmlDocument ddf = new XmlDocument();
+        private XmlDocument languageDocument = new XmlDocument();
         private bool correctLanguageFileLoaded = false;
         private ToolTip toolTip = new ToolTip();
         private Dictionary<string, string> languageDict = new Dictionary<string, string>();
@@ -30,9 +30,9 @@ namespace DDFCreator.Utils
 
                 try
                 {
-                    ddf.Load(Application.StartupPath + "\\Language\\" + usedLanguageFile);
+                    languageDocument.Load(Application.StartupPath + "\\Language\\" + usedLanguageFile);
                     correctLanguageFileLoaded = true;
-                    root = ddf.DocumentElement;
+                    root = languageDocument.DocumentElement;
 
                     //Überprüfung, ob es sich wirklich um eine Sprachdatei für den DDFCreator handelt
                     if (!root.Name.Equals("language") || root.Attributes["name"] == null)
