@@ -330,7 +330,7 @@ namespace DDFCreator.DDFWindows
 				// selected and the dialog stays open.
 				if (((string)this.procedureCode[item.Text]).Equals("")) 
 				{
-					System.Windows.Forms.MessageBox.Show((string)this.language.GetTranslation("messageBoxNoEmptyCode"), (string)this.language.GetTranslation("wordError"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					System.Windows.Forms.MessageBox.Show(this.language.GetTranslation("messageBoxNoEmptyCode"), this.language.GetTranslation("wordError"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					this.listViewProcedures.Select();
 					item.Selected = true;
 					return false;
@@ -441,7 +441,7 @@ namespace DDFCreator.DDFWindows
 			} 
 			else 
 			{
-				System.Windows.Forms.MessageBox.Show((string)this.language.GetTranslation("messageBoxOnlyOneNewProcedure"), (string)this.language.GetTranslation("wordError"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				System.Windows.Forms.MessageBox.Show(this.language.GetTranslation("messageBoxOnlyOneNewProcedure"), this.language.GetTranslation("wordError"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}			
 		}
 
@@ -478,7 +478,7 @@ namespace DDFCreator.DDFWindows
 				// restores the placeholder name.
 				if (!this.checkSameName(false)) 
 				{
-					System.Windows.Forms.MessageBox.Show((string)this.language.GetTranslation("messageBoxNoNameTwice"), (string)this.language.GetTranslation("wordError"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					System.Windows.Forms.MessageBox.Show(this.language.GetTranslation("messageBoxNoNameTwice"), this.language.GetTranslation("wordError"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					// alten Wert setzen
 					this.tempItem.Text = this.oldText;
 				}
@@ -552,7 +552,7 @@ namespace DDFCreator.DDFWindows
 			} 
 			else 
 			{
-				System.Windows.Forms.MessageBox.Show((string) this.language.GetTranslation("messageBoxProcedures_xcqNotFound"), (string) this.language.GetTranslation("messageBoxFileNotFound"), MessageBoxButtons.OK, MessageBoxIcon.Error );			
+				System.Windows.Forms.MessageBox.Show(this.language.GetTranslation("messageBoxProcedures_xcqNotFound"), this.language.GetTranslation("messageBoxFileNotFound"), MessageBoxButtons.OK, MessageBoxIcon.Error );			
 			}
 		}
 
