@@ -599,9 +599,7 @@ namespace DDFCreator.DDFWindows
 						buttonVirtual.BackColor = Control.DefaultBackColor;
 					} else {
 						try {
-							Color text_color;
-							text_color = new Color();
-							text_color = buttonVirtual.BackColor = Color.LightGreen;
+							buttonVirtual.BackColor = Color.LightGreen;
 						} catch (Exception ex) {
 							Console.WriteLine ("DDF_Channels, dmxChannelView_SelectedIndexChanged: " + ex.Message);
 							buttonVirtual.BackColor = Control.DefaultBackColor;
