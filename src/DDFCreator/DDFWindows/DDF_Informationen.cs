@@ -301,19 +301,19 @@ namespace DDFCreator.DDFWindows
 
 		private void buttonOK_Click(object sender, System.EventArgs e)
 		{
-			// Despite its name, the flag turns true as soon as any text box holds text. For
-			// example, only version "1.0" filled gives true, and all boxes empty gives false.
-			bool areAllInputsEmpty = false;
+			// True as soon as any text box holds text. For example, only version "1.0" filled
+			// gives true, and all boxes empty gives false.
+			bool anyInputFilled = false;
 			foreach (Control tmpCTRL in this.Controls)
 			{
 				if (tmpCTRL is TextBox)
 				{
-					areAllInputsEmpty = areAllInputsEmpty || (!tmpCTRL.Text.Equals(""));
+					anyInputFilled = anyInputFilled || (!tmpCTRL.Text.Equals(""));
 				}
 			}
 			// With no information element and some input, the element is first prepended to the
 			// root, so acceptChanges has a parent for the new children.
-			if (node == null && areAllInputsEmpty)
+			if (node == null && anyInputFilled)
 			{
 				// If all inputs were deleted before, the information element was removed and has to be created again,
 				// otherwise the data would not be stored.
@@ -366,17 +366,17 @@ namespace DDFCreator.DDFWindows
 			// eine Datei, die sich nicht lesen ließ, gibt keine Vorschläge
 			if (File.Exists(Application.StartupPath + @"\vendors.xcq") && root != null) 
 			{
-				AutoCompleteStringCollection State = new AutoCompleteStringCollection();
+				AutoCompleteStringCollection vendorNames = new AutoCompleteStringCollection();
 				// Only element children named vendor that carry a name attribute become
 				// suggestions; other nodes are skipped.
 				foreach (XmlNode x in root.ChildNodes) 
 				{
 					if (x.NodeType.Equals(XmlNodeType.Element) && x.Name.Equals("vendor") && x.Attributes["name"] != null) 
 					{
-						State.Add(x.Attributes["name"].InnerText);
+						vendorNames.Add(x.Attributes["name"].InnerText);
 					}
 				}
-				return State;
+				return vendorNames;
 			} 
 			else 
 			{
