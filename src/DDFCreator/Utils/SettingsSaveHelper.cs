@@ -175,8 +175,7 @@ namespace DDFCreator.Utils
             {
                 try
                 {
-                    int i = Convert.ToInt32(getNode(SettingName).InnerText, 10);
-                    return i;
+                    return Convert.ToInt32(getNode(SettingName).InnerText, 10);
                 }
                 catch
                 {
@@ -191,8 +190,7 @@ namespace DDFCreator.Utils
                     {
                         try
                         {
-                            int i = Convert.ToInt32(getNode(SettingName).InnerText, 10);
-                            return i;
+                            return Convert.ToInt32(getNode(SettingName).InnerText, 10);
                         }
                         catch
                         {
