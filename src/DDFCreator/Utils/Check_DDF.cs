@@ -814,19 +814,12 @@ namespace DDFCreator.Utils
 
         private void normalAttributeCheck(XmlNode node)
         {
-            string[] TempNull = new string[0];
-            string[] TempNull2 = new string[0];
-            string[] TempNull3 = new string[0];
-            string[] TempNull4 = new string[0];
-            string[] TempNull5 = new string[0];
-            normalAttributeCheck(node, TempNull, TempNull2, TempNull3, TempNull5, TempNull4);
+            normalAttributeCheck(node, new string[0], new string[0], new string[0], new string[0], new string[0]);
         }
 
         private void normalAttributeCheck(XmlNode node, string[] AllAllowedAttributes, string[] MustHaveAttributes, string[] IntegerAttributes)
         {
-            string[] TempNull = new string[0];
-            string[] TempNull2 = new string[0];
-            normalAttributeCheck(node, AllAllowedAttributes, MustHaveAttributes, IntegerAttributes, TempNull2, TempNull);
+            normalAttributeCheck(node, AllAllowedAttributes, MustHaveAttributes, IntegerAttributes, new string[0], new string[0]);
         }
 
         private void normalAttributeCheck(XmlNode node, string[] AllAllowedAttributes, string[] MustHaveAttributes, string[] IntegerAttributes, string[] HaveStringAttributes, string[] StringAttributes)
