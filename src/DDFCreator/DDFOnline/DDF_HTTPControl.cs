@@ -71,10 +71,10 @@ namespace DDFCreator.DDFOnline
 
                 String file_name = ServerFileName;
 
-                writer.Write(Encoding.GetEncoding(1252).GetBytes("------------------------7cf2a327f01ae\r\nContent-Disposition: form-data; name=\"userfile\"; filename=\"" + file_name + "\"\r\n\r\n"));
+                writer.Write(Encoding.GetEncoding(1252).GetBytes("--" + cMultiPartBoundary + "\r\nContent-Disposition: form-data; name=\"userfile\"; filename=\"" + file_name + "\"\r\n\r\n"));
                 writer.Write(input);
                 writer.Write(Encoding.GetEncoding(1252).GetBytes("\r\n"));
-                writer.Write(Encoding.GetEncoding(1252).GetBytes("------------------------7cf2a327f01ae\r\n"));
+                writer.Write(Encoding.GetEncoding(1252).GetBytes("--" + cMultiPartBoundary + "\r\n"));
                 writer.Flush();
 
                 file_size = mem_stream.Length;
