@@ -64,25 +64,10 @@ namespace DDFCreator.Controls
                 try
                 {
                     string iconPath = ElementUtil.cdDotDot(save.GetSetting("imageFolderPath")) + "\\Icons\\" + node.Attributes["icon"].InnerText;
-                    Stream imageIn;
-                    HelpClass.PathElement pE;
-                    if (ddf.zipUtil.zipLoaded && ddf.zipUtil.hasFileInZip(node.Attributes["icon"].InnerText))
-                    {
-                        imageIn = ddf.zipUtil.getZipFileStream(node.Attributes["icon"].InnerText);
-                        Stream imageIn2 = ddf.zipUtil.getZipFileStream(node.Attributes["icon"].InnerText);
-                        pE = new HelpClass.PathElement(iconPath, "icons", imageIn2);
-                        imageIn2.Close();
-                    }
-                    else
-                    {
-                        imageIn = File.OpenRead(iconPath);
-                        pE = new HelpClass.PathElement(iconPath, "icons");
-                    }
-                    this.originalImage = DDFZipUtil.readImage(imageIn);
+                    this.originalImage = ddf.zipUtil.loadImage(node.Attributes["icon"].InnerText, iconPath, "icons");
                     this.ImageAlign = ContentAlignment.MiddleLeft;
                     this.TextAlign = ContentAlignment.MiddleRight;
                     this.getHelpControlSize();
-                    elem.addPath(pE);
                 }
                 catch(Exception ex)
                 {

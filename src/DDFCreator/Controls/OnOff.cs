@@ -56,23 +56,10 @@ namespace DDFCreator.Controls {
                 try {
                     string locationPath = ElementUtil.cdDotDot(save.GetSetting("imageFolderPath")) + "\\Icons\\" + node.Attributes["icon"].InnerText;
 
-                    Stream fs;
-                    HelpClass.PathElement path;
-                    if (ddf.zipUtil.zipLoaded && ddf.zipUtil.hasFileInZip(node.Attributes["icon"].InnerText)) {
-                        fs = ddf.zipUtil.getZipFileStream(node.Attributes["icon"].InnerText);
-                        Stream fsForPath = ddf.zipUtil.getZipFileStream(node.Attributes["icon"].InnerText);
-                        path = new HelpClass.PathElement(locationPath, "icons", fsForPath);
-                        fsForPath.Close();
-
-                    } else {
-                        fs = File.OpenRead(locationPath);
-                        path = new HelpClass.PathElement(locationPath, "icons");
-                    }
-                    originalImage = DDFZipUtil.readImage(fs);
+                    originalImage = ddf.zipUtil.loadImage(node.Attributes["icon"].InnerText, locationPath, "icons");
                     this.ImageAlign = ContentAlignment.MiddleLeft;
                     this.TextAlign = ContentAlignment.MiddleRight;
                     getHelpControlSize(); 
-                    elem.addPath(path);
 
                 } catch (Exception ex) {
                     Console.WriteLine("OnOff, Konstruktor: " + ex.Message);   
